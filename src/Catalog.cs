@@ -7,7 +7,7 @@ namespace DorriRo.Video.SDK
     /// No StructLayout attribute; sequential layout and the default ANSI character set apply, and
     /// the two doubles at the end may be preceded by alignment padding.
     /// </summary>
-    public struct Catalog
+    public struct X_CATALOG
     {
         [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 21)]
         public String sDeviceID;

@@ -189,6 +189,13 @@ namespace DorriRo.Video.SDK
     }
 
     [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi)]
+    public struct X_DECODERSTATUS
+    {
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = PTZControlEngine3.MAX_MONITOR_NUM)]
+        public X_MONITORSTATUS[] szMonitorStatus;
+    }
+
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi)]
     public struct X_LOCKINFO
     {
         [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 21)]

@@ -2,8 +2,6 @@ using System.Security.Cryptography;
 using System.Threading;
 using DorriRo.Model.SDK;
 using System.Collections.Concurrent;
-using DorriRo.Model.Common;
-using DorriRo.Model.SDK.Monitoring;
 namespace DorriRo.Video.SDK
 {
     /// <summary>

@@ -1,8 +1,6 @@
 using System.Security.Cryptography;
 using DorriRo.Model.SDK;
 using System.Collections.Concurrent;
-using DorriRo.Model.Common;
-using DorriRo.Model.SDK.Monitoring;
 
 namespace DorriRo.Video.SDK
 {

@@ -40,6 +40,23 @@ namespace DorriRo.Video.SDK.GXX
         public byte bUdpMakeHole;
     }
 
+    /// <summary>
+    /// Filled by ARNET_Login.
+    /// </summary>
+    public struct ARNET_DEVICE_INFO
+    {
+        public EnumDeviceType eDeviceType;
+    }
+
+    /// <summary>
+    /// The STATUS_CPU_MEM_INFO record of pfARSysStatusCallBack.
+    /// </summary>
+    public struct TSystemStatus
+    {
+        public uint dwCpuUsage;
+        public uint dwMemUsage;
+    }
+
     public struct AR_LOCATION
     {
         public int bAuto;
