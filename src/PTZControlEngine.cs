@@ -103,10 +103,12 @@ namespace DorriRo.Video.SDK
         /// <param name="nChannelID"></param>
         public static void Lock(int nChannelID)
         {
+            Lock(nChannelID, true);
         }
 
         public static void Unlock(int nChannelID)
         {
+            Lock(nChannelID, false);
         }
 
         /// <summary>

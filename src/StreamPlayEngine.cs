@@ -229,6 +229,7 @@ namespace DorriRo.Video.SDK
         private static NoticeSwitchedCallBack _noticeSwitchedCallBack; //视频切换回调
         private static LPDrawCBFun _glbLPDrawCBFun;
         private static LPDecCBFun _realDecodeCallBack; //用于C#内部的视频解码回调函数变量定义
+        private static HsUserCallBack _hsUserCallBack; //华三用户信息回调
         private static int glbServerType = 0; //服务类型
 
         #region 故障码对照表初始化
@@ -325,7 +326,6 @@ namespace DorriRo.Video.SDK
         /// <param name="nServerType">服务类型</param>
         public static void SetServerType(int nServerType)
         {
-            // The value is only stored here; nothing in this class reads it back.
             glbServerType = nServerType;
         }
 
@@ -355,6 +355,7 @@ namespace DorriRo.Video.SDK
         public static void Connect2Server(string indexSvrIP, int nPort, int nRight)
         {
             {
+                nvs_selectLib((byte)glbServerType);
                 System.Byte connetType = 0;
                 // The port is narrowed to ushort with an unchecked cast, so values above 65535
                 // wrap instead of failing; for example, 65536 becomes 0 and 65537 becomes 1.
@@ -384,6 +385,12 @@ namespace DorriRo.Video.SDK
                 //设置索引服务回调
                 _indexCallBack = new IndexNoticeCallBack(IndexCallBackFun);
                 nvs_setIndexNoticeCallBack(_indexCallBack);
+                _dvrNoticeCallBack = new DVRNoticeCallBack(DVRNoticeCallBackFun);
+                nvs_setDVRNoticeCallBack(_dvrNoticeCallBack);
+                _noticeSwitchedCallBack = new NoticeSwitchedCallBack(NoticeSwitchedCallBackFun);
+                nvs_setNoticeSwitchedCallBack(_noticeSwitchedCallBack);
+                _hsUserCallBack = new HsUserCallBack(HsUserCallBackFun);
+                nvs_SetHsCallBack(_hsUserCallBack);
 
                 //设置视频流回调
                 _bodyStreamCallBack = new LPVedioHeadStreamCBFun(BodyStreamCallBack);

@@ -11,3 +11,4 @@ build() { # build <source> <DllImport name>
     gcc -shared -fPIC -O1 -Wall -o "$dst" "$src"
   fi
 }
+build XSStreamPlayLib.c XSStreamPlayLib.dll
