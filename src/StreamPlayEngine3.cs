@@ -345,7 +345,7 @@ namespace DorriRo.Video.SDK
                 // Moves the pointer forward by one marshalled record size. For example, with
                 // Msglen = 3 and a record size of S, the records are read at offsets 0, S and 2S
                 // from MsgData.
-                ptr = (IntPtr)((int)ptr + Marshal.SizeOf(typeof(X_RECORDINFO)));
+                ptr = IntPtr.Add(ptr, Marshal.SizeOf(typeof(X_RECORDINFO)));
 
                 iMsglen = iMsglen + 1;
               }

@@ -12,3 +12,5 @@ build() { # build <source> <DllImport name>
   fi
 }
 build XSStreamPlayLib.c XSStreamPlayLib.dll
+build XSUnitePlayLibd.c XSUnitePlayLibd.dll
+build NVSSDKEngine.c NVSSDKEngine.dll
