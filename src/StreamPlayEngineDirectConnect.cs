@@ -84,7 +84,7 @@ namespace DorriRo.Video.SDK
         {
             try
             {
-                if(nDataType==1) Debug.WriteLine(string.Format("identify={0}, nDataType={1}, pUser={2}", identify,nDataType,pUser.ToInt32()));
+                if(nDataType==1) Debug.WriteLine(string.Format("identify={0}, nDataType={1}, pUser={2}", identify,nDataType,pUser.ToInt64()));
 
                 if (pUser != IntPtr.Zero)
                 {
@@ -209,6 +209,7 @@ namespace DorriRo.Video.SDK
         {
             if (_dicParam.ContainsKey(nChannelID))
             {
+                SDKEngine.startRecord(_dicParam[nChannelID].nPlayerID, sFileName);
             }
         }
 
@@ -216,6 +217,7 @@ namespace DorriRo.Video.SDK
         {
             if (_dicParam.ContainsKey(nChannelID))
             {
+                SDKEngine.stopRecord(_dicParam[nChannelID].nPlayerID);
             }
         }
     }
