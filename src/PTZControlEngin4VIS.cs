@@ -223,12 +223,12 @@ namespace DorriRo.Video.SDK
 
         public static void Go2Preset(int nCameraID, int nChannelID, int nPresetIndex, VisPTZUserInfo visPtzUserInfo)
         {
-            // nCameraID and nChannelID are passed to the native call. nPresetIndex is not.
-            presetVisPTZ(nCameraID, PTZ_PRESET_GOTO, nChannelID, visPtzUserInfo);
+            // nCameraID and nPresetIndex are passed to the native call. nChannelID is not.
+            presetVisPTZ(nCameraID, PTZ_PRESET_GOTO, nPresetIndex, visPtzUserInfo);
         }
         public static void SetPreset(int nCameraID, int nChannelID, int nPresetIndex, VisPTZUserInfo visPtzUserInfo)
         {
-            presetVisPTZ(nCameraID, PTZ_PRESET_SET, nChannelID, visPtzUserInfo);
+            presetVisPTZ(nCameraID, PTZ_PRESET_SET, nPresetIndex, visPtzUserInfo);
         }
         /// <summary>
         /// 开始视频雨刷

@@ -189,6 +189,19 @@ namespace DorriRo.Video.SDK
         }
 
         /// <summary>
+        /// 连接控制服务并登录
+        /// </summary>
+        /// <returns>连接和登录都成功返回true</returns>
+        public static bool Connect2Server(string sIP, int nPort, int nLevel, int nUserID, string sUserName)
+        {
+            bGlbConnected = Init(sIP, nPort, _callBack);
+            _nPTZLevel = nLevel;
+            _nUserID = nUserID;
+            _sUserName = sUserName;
+            return bGlbConnected && ToLogin(_nPTZLevel, _nUserID, _sUserName);
+        }
+
+        /// <summary>
         /// Any exception from Uninit is swallowed, and in that case bGlbConnected keeps its
         /// previous value.
         /// </summary>
@@ -196,6 +209,7 @@ namespace DorriRo.Video.SDK
         {
             try
             {
+                ToLogout();
                 Uninit();
                 bGlbConnected = false;
             }

@@ -14,3 +14,5 @@ build() { # build <source> <DllImport name>
 build XSStreamPlayLib.c XSStreamPlayLib.dll
 build XSUnitePlayLibd.c XSUnitePlayLibd.dll
 build NVSSDKEngine.c NVSSDKEngine.dll
+build XSControlClientDLL.c XSControlClientDLL.dll
+build ClientVisDLL.c ClientVisDLL.dll

@@ -47,7 +47,7 @@ void stub_reset(void)
 }
 
 /* A blank 2x2 24-bit BMP, as a camera writes for a picture. */
-static int write_blank_bmp(const char *path)
+static inline int write_blank_bmp(const char *path)
 {
     static const uint8_t bmp[70] = {
         'B', 'M', 70, 0, 0, 0, 0, 0, 0, 0, 54, 0, 0, 0,       /* file header */
@@ -60,6 +60,6 @@ static int write_blank_bmp(const char *path)
     return fclose(f) == 0 && ok;
 }
 
-static int empty(const char *s) { return s == NULL || *s == 0; }
+static inline int empty(const char *s) { return s == NULL || *s == 0; }
 
 #endif

@@ -21,7 +21,7 @@ namespace DorriRo.Video.SDK.Tests
             Assert.True(first > 0);
             Assert.Equal(first, PTZControlEngine4HS.nLonginID);
             Assert.Equal(first, StreamPlayEngine4HS.Connect2HS("127.0.0.1", 8000, "other", "key"));
-            Assert.Single(Journal.Calls(Lib).Split('\n').Where(l => l.StartsWith("nvs_loginDVR")));
+            Assert.Single(Journal.Calls(Lib).Split('\n'), l => l.StartsWith("nvs_loginDVR"));
             Assert.Equal(-1, StreamPlayEngine4HS.Connect2HS("127.0.0.2", 8000, "", "key"));
             Assert.False(StreamPlayEngine4HS.glbDictHsIP2ID.ContainsKey("127.0.0.2"));
         }
