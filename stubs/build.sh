@@ -16,3 +16,5 @@ build XSUnitePlayLibd.c XSUnitePlayLibd.dll
 build NVSSDKEngine.c NVSSDKEngine.dll
 build XSControlClientDLL.c XSControlClientDLL.dll
 build ClientVisDLL.c ClientVisDLL.dll
+build HCNetSDK.c 'PlugIn\HKPlugin\HCNetSDK.dll'
+build ARNET_SDK.c 'Plugin\GXXPlugin\ARNET_SDK.dll'

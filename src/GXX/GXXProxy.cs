@@ -313,7 +313,7 @@ namespace DorriRo.Video.SDK.GXX
                     // State 1 starts the action, any other value stops it.
                     if (nCmdState == 1)
                     {
-                        nAction = enPtzAction.PTZ_DOWN_START;
+                        nAction = enPtzAction.PTZ_RAIN_START;
                     }
                     else
                     {

@@ -353,8 +353,7 @@ namespace DorriRo.Video.SDK.HK
         /// <returns>成功返回Strings</returns>
         public string GetDeviceCapablitities()
         {
-            // This URL has no method prefix, unlike every other request passed to STDXMLConfig.
-            string url = "/ISAPI/System/Video/inputs/channels/1/viewshedOverlay/capabilities";
+            string url = "GET /ISAPI/System/Video/inputs/channels/1/viewshedOverlay/capabilities";
             string result = STDXMLConfig(url, "");
             if (result.Length > 0)
             {
