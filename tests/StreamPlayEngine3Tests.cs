@@ -54,6 +54,8 @@ namespace DorriRo.Video.SDK.Tests
             int identify = Connect();
             Assert.True(identify > 0 && identify != before);
             Assert.StartsWith("nvs_selectLib 1\nnvs_stdVideoinit\nnvs_connectDVR 127.0.0.1 5060 34020000002000000001 0 SIP\n", Journal.Calls(Lib));
+            string log = Path.Combine(AppContext.BaseDirectory, "Log", DateTime.Now.ToString("yyyy-MM-dd") + ".log");
+            Assert.Contains("登录代理服务成功！", File.ReadAllText(log));
             var msg = Single<X_MSGINFO>(EventType.REGISTER);
             Assert.Equal(("34020000002000000001", "127.0.0.1", 5060, 200), (msg.sDeviceID, msg.sIPAdderss, msg.nPort, msg.nStatusCode));
 
