@@ -144,14 +144,14 @@ namespace DorriRo.Video.SDK.Tests
             bool flag = false;
             AR_LableEx[] ex = proxy.QueryLabelEx(ref flag);
             Assert.True(flag);
-            var last = ex[ex.Length - 1];
-            Assert.Equal((int.Parse(b), 3, 4, "B"), (last.nID, last.stPos[0].x, last.stPos[0].y, GXXProxy.ByteToString(last.chContent)));
+            var labelB = Array.Find(ex, l => l.nID == int.Parse(b));
+            Assert.Equal((3, 4, "B"), (labelB.stPos[0].x, labelB.stPos[0].y, GXXProxy.ByteToString(labelB.chContent)));
 
             flag = false;
             AR_Lable[] plain = proxy.QueryLabel(ref flag);
             Assert.True(flag);
-            Assert.Equal((int.Parse(a), 1, 2, "A"), (plain[plain.Length - 2].nID, plain[plain.Length - 2].stPos.x, plain[plain.Length - 2].stPos.y,
-                GXXProxy.ByteToString(plain[plain.Length - 2].chContent)));
+            var labelA = Array.Find(plain, l => l.nID == int.Parse(a));
+            Assert.Equal((1, 2, "A"), (labelA.stPos.x, labelA.stPos.y, GXXProxy.ByteToString(labelA.chContent)));
             proxy.RemoveMarker(a);
             proxy.RemoveMarker(b);
         }
