@@ -81,6 +81,13 @@ static marker_t *find_marker(int32_t id)
     return NULL;
 }
 
+static int marker_xml(const marker_t *m, char *out, size_t size)
+{
+    snprintf(out, size, "<ViewshedOverlay><VOID>%d</VOID><Coordinates><positionX>%d</positionX><positionY>%d</positionY></Coordinates></ViewshedOverlay>",
+             m->id, m->x, m->y);
+    return 1;
+}
+
 static const char *status_ok = "<ResponseStatus><statusCode>1</statusCode><statusString>OK</statusString></ResponseStatus>";
 
 /* Answers "<METHOD> <url>" with its XML into out; 0 when the request is refused. */
@@ -99,13 +106,11 @@ static int serve(const char *method, const char *url, const char *body, char *ou
             if (markers[i].id == 0) m = &markers[i];
         if (x < 0 || y < 0 || !m) return fail(NET_DVR_PARAMETER_ERROR);
         *m = (marker_t){ next_marker++, x, y };
-        snprintf(out, size, "<ViewshedOverlay><VOID>%d</VOID><Coordinates><positionX>%d</positionX><positionY>%d</positionY></Coordinates></ViewshedOverlay>", m->id, x, y);
-        return 1;
+        return marker_xml(m, out, size);
     }
     if (is_overlay && query && strcmp(method, "GET") == 0) {
         if (!(m = find_marker(void_id))) return fail(NET_DVR_PARAMETER_ERROR);
-        snprintf(out, size, "<ViewshedOverlay><VOID>%d</VOID><Coordinates><positionX>%d</positionX><positionY>%d</positionY></Coordinates></ViewshedOverlay>", m->id, m->x, m->y);
-        return 1;
+        return marker_xml(m, out, size);
     }
     if (is_overlay && strcmp(method, "DELETE") == 0) {
         if (query) {

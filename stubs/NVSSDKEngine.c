@@ -10,11 +10,10 @@ typedef void (*real_data_cb)(int64_t identify, int32_t type, void *buffer, uint3
 
 typedef struct { int64_t id; real_data_cb cb; void *user; } connection_t;
 typedef struct { int64_t id, source; uint64_t received; int32_t frames; FILE *record; } player_t;
-typedef struct { int64_t identify; int32_t channel, index; } preset_t;
 
 static connection_t connections[MAX_ITEMS];
 static player_t players[MAX_ITEMS];
-static preset_t presets[MAX_ITEMS];
+static stub_preset_t presets[MAX_ITEMS];
 static int64_t next_id = 1;
 static int64_t delivering; /* the connection whose stream is being delivered */
 
@@ -170,20 +169,11 @@ int32_t controlPTZSpeedWithChannel(int64_t id, int32_t cmd, int32_t enable, int3
     return find_connection(id) != NULL;
 }
 
-/* 1 set, 2 delete, 3 go to */
 int32_t presetPTZWithChannel(int64_t id, int32_t cmd, int32_t index, int32_t channel)
 {
     J("presetPTZWithChannel %ld %d %d %d", (long)id, cmd, index, channel);
     if (!find_connection(id)) return 0;
-    preset_t *found = NULL, *free_slot = NULL;
-    for (int i = 0; i < MAX_ITEMS; i++) {
-        preset_t *p = &presets[i];
-        if (p->identify == 0) { if (!free_slot) free_slot = p; }
-        else if (p->identify == id && p->channel == channel && p->index == index) found = p;
-    }
-    if (cmd == 1 && !found && free_slot) *free_slot = (preset_t){ id, channel, index };
-    if (cmd == 2 && found) memset(found, 0, sizeof *found);
-    return cmd == 1 ? (found || free_slot) : found != NULL;
+    return preset_op(presets, MAX_ITEMS, id, channel, cmd, index);
 }
 
 void setCurrentCameraCode(int64_t id, const char *code)

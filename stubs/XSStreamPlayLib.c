@@ -23,7 +23,6 @@ static const uint8_t head[] = "XSHD-H264";
 static const uint8_t frame[] = "XSFRAME-0001";
 
 typedef struct { void *wnd; int32_t camera; FILE *record; } window_t;
-typedef struct { int32_t owner, camera, index; } preset_t;
 typedef struct { int32_t channel_id; char name[50]; } hs_channel_t; /* HSChannelInfo */
 typedef struct { int32_t id; void *windows[MAX_WINDOWS]; int32_t nwindows; void *playing[MAX_WINDOWS]; hs_channel_t *channels; } dvr_t;
 
@@ -41,7 +40,7 @@ static struct {
     window_t windows[MAX_WINDOWS];
 } S;
 
-static preset_t presets[MAX_PRESETS];
+static stub_preset_t presets[MAX_PRESETS]; /* the player's and the DVR's: owner 0 is the index server */
 static dvr_t dvrs[MAX_DVRS];
 static int32_t next_dvr_id = 1;
 
@@ -63,28 +62,6 @@ static void free_window(window_t *w)
 {
     if (w->record) fclose(w->record);
     memset(w, 0, sizeof *w);
-}
-
-/* Preset table shared by the player's and the DVR's preset calls: owner 0 is the index server. */
-static int preset_op(int32_t owner, int32_t camera, int32_t cmd, int32_t index)
-{
-    preset_t *found = NULL, *free_slot = NULL;
-    for (int i = 0; i < MAX_PRESETS; i++) {
-        preset_t *p = &presets[i];
-        if (p->camera == 0) { if (!free_slot) free_slot = p; continue; }
-        if (p->owner == owner && p->camera == camera && p->index == index) found = p;
-    }
-    switch (cmd) {
-    case 1: /* set */
-        if (!found && free_slot) *free_slot = (preset_t){ owner, camera, index };
-        return found || free_slot;
-    case 2: /* delete */
-        if (found) memset(found, 0, sizeof *found);
-        return found != NULL;
-    case 3: /* goto */
-        return found != NULL;
-    }
-    return 0;
 }
 
 void nvs_selectLib(uint8_t type) { J("nvs_selectLib %d", type); }
@@ -332,7 +309,7 @@ int32_t nvs_controlCameraSpeed(int32_t camera, int32_t cmd, int32_t stop, int32_
 int32_t nvs_TransPTZ(int32_t camera, int32_t cmd, int32_t index)
 {
     J("nvs_TransPTZ %d %d %d", camera, cmd, index);
-    return camera > 0 && preset_op(0, camera, cmd, index);
+    return camera > 0 && preset_op(presets, MAX_PRESETS, 0, camera, cmd, index);
 }
 
 int32_t nvs_serialSend(int32_t camera, const uint8_t *cmd1, int32_t len1, const uint8_t *cmd2, int32_t len2)
@@ -352,5 +329,5 @@ int32_t nvs_controlCameraSpeedByDVR(int32_t id, int32_t camera, int32_t cmd, int
 int32_t nvs_presetPTZByDVR(int32_t id, int32_t camera, int32_t cmd, int32_t index)
 {
     J("nvs_presetPTZByDVR %d %d %d %d", id, camera, cmd, index);
-    return find_dvr(id) && preset_op(id, camera, cmd, index);
+    return find_dvr(id) && preset_op(presets, MAX_PRESETS, id, camera, cmd, index);
 }

@@ -1,6 +1,7 @@
 /* journal.h: the call journal every stand-in in stubs/ shares (../shared/STANDINS.md).
  * Each call is appended as one line "function arg arg ..." and echoed to stderr; stub_calls() hands the
- * journal out as text and stub_reset() clears it. Also the blank BMP a device writes for a picture. */
+ * journal out as text and stub_reset() clears it. Also the blank BMP a device writes for a picture, and
+ * the preset table the PTZ stand-ins keep. */
 #ifndef STUB_JOURNAL_H
 #define STUB_JOURNAL_H
 #include <pthread.h>
@@ -61,5 +62,30 @@ static inline int write_blank_bmp(const char *path)
 }
 
 static inline int empty(const char *s) { return s == NULL || *s == 0; }
+
+/* A device's presets, keyed by owner (a login or connection), camera and index. */
+typedef struct { int64_t owner; int32_t camera, index, used; } stub_preset_t;
+
+/* cmd 1 sets a preset, 2 deletes it and 3 goes to it; going to or deleting one never set fails. */
+static inline int preset_op(stub_preset_t *table, int size, int64_t owner, int32_t camera, int32_t cmd, int32_t index)
+{
+    stub_preset_t *found = NULL, *free_slot = NULL;
+    for (int i = 0; i < size; i++) {
+        stub_preset_t *p = &table[i];
+        if (!p->used) { if (!free_slot) free_slot = p; }
+        else if (p->owner == owner && p->camera == camera && p->index == index) found = p;
+    }
+    switch (cmd) {
+    case 1:
+        if (!found && free_slot) *free_slot = (stub_preset_t){ owner, camera, index, 1 };
+        return found || free_slot;
+    case 2:
+        if (found) memset(found, 0, sizeof *found);
+        return found != NULL;
+    case 3:
+        return found != NULL;
+    }
+    return 0;
+}
 
 #endif
