@@ -202,7 +202,7 @@ namespace DorriRo.Video.SDK
         }
 
         /// <summary>
-        /// Any exception from Uninit is swallowed, and in that case bGlbConnected keeps its
+        /// Any exception from ToLogout or Uninit is swallowed, and in that case bGlbConnected keeps its
         /// previous value.
         /// </summary>
         public static void DisConnect()

@@ -432,6 +432,7 @@ namespace DorriRo.Video.SDK
             {
                 RealDecodeCallBack(nPort, pBuf, nSize, pFrameInfo, nCameraID);
             }
+            StandardDecCBFun(nPort, pBuf, nSize, pFrameInfo, nCameraID);
         }
 
         /// <summary>

@@ -49,8 +49,7 @@ namespace DorriRo.Video.SDK
         {
             try
             {
-                int nRet = 0;
-                long Identify = SDKEngine.connectDVR(sIP, nPort, sUser, sPwd, nChannel, sType, ref nRet);
+                long Identify = SDKEngine.connectDVR(sIP, nPort, sUser, sPwd, nChannel, sType, ref nRes);
                 if (Identify > 0)
                 {
                     // Four bytes of unmanaged memory hold the channel id. They are passed to the

@@ -1,5 +1,5 @@
-/* ARNET_SDK.c: stand-in for Plugin\GXXPlugin\ARNET_SDK.dll, the SDK of an AR camera with labels
- * (../shared/STANDINS.md). Caller: GXXProxy, through GXXSDK. */
+/* ARNET_SDK.c: stand-in for Plugin\GXXPlugin\ARNET_SDK.dll, the SDK of an AR camera with labels.
+ * Caller: GXXProxy, through GXXSDK. */
 #include "journal.h"
 
 #define ERR_PARAM 1

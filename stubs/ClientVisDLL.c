@@ -1,5 +1,5 @@
-/* ClientVisDLL.c: stand-in for ClientVisDLL.dll, the PTZ service of the V5 video platform
- * (../shared/STANDINS.md). Caller: PTZControlEngin4VIS. */
+/* ClientVisDLL.c: stand-in for ClientVisDLL.dll, the PTZ service of the V5 video platform.
+ * Caller: PTZControlEngin4VIS. */
 #include "journal.h"
 
 #define MAX_PRESETS 256

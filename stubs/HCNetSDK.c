@@ -1,5 +1,5 @@
 /* HCNetSDK.c: stand-in for PlugIn\HKPlugin\HCNetSDK.dll, the SDK of an AR camera that is configured over
- * ISAPI (../shared/STANDINS.md). Caller: HKProxy, through HKSDK. */
+ * ISAPI. Caller: HKProxy, through HKSDK. */
 #include "journal.h"
 
 #define NET_DVR_PARAMETER_ERROR 17

@@ -1,4 +1,4 @@
-/* NVSSDKEngine.c: stand-in for NVSSDKEngine.dll, the SDK of a DVR reached directly (../shared/STANDINS.md).
+/* NVSSDKEngine.c: stand-in for NVSSDKEngine.dll, the SDK of a DVR reached directly.
  * Callers: SDKEngine, through StreamPlayEngineDirectConnect, PTZControlEngineDirectConnect and
  * PTZControlEngine3.IsMatrixPatrolQuery. */
 #include "journal.h"

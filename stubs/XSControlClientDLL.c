@@ -1,5 +1,5 @@
-/* XSControlClientDLL.c: stand-in for XSControlClientDLL.dll, the client library of the PTZ control server
- * (../shared/STANDINS.md). Caller: PTZControlEngine3CtrlService. */
+/* XSControlClientDLL.c: stand-in for XSControlClientDLL.dll, the client library of the PTZ control server.
+ * Caller: PTZControlEngine3CtrlService. */
 #include "journal.h"
 
 #define MT_CAMER_ANGLE 1 /* DorriRo.Service.Model.MessageType */

@@ -1,5 +1,5 @@
 /* XSStreamPlayLib.c: stand-in for XSStreamPlayLib.dll, the client library of the index server and the
- * streaming-media server, of HS DVRs, and of PTZ through the player (../shared/STANDINS.md).
+ * streaming-media server, of HS DVRs, and of PTZ through the player.
  * Callers: StreamPlayEngine, StreamPlayEngine4HS, PTZControlEngine, PTZControlEngine4HS. */
 #include "journal.h"
 #include <sys/mman.h>

@@ -1,5 +1,5 @@
 /* XSUnitePlayLibd.c: stand-in for XSUnitePlayLibd.dll, the client library of the SIP (GB28181-style) video
- * platform (../shared/STANDINS.md). Callers: StreamPlayEngine3, PTZControlEngine3.
+ * platform. Callers: StreamPlayEngine3, PTZControlEngine3.
  * Every answer goes through the message callback given to nvs_stdVideoinit, with its user pointer. */
 #define _GNU_SOURCE
 #include "journal.h"

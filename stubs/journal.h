@@ -1,4 +1,4 @@
-/* journal.h: the call journal every stand-in in stubs/ shares (../shared/STANDINS.md).
+/* journal.h: the call journal every stand-in in stubs/ shares.
  * Each call is appended as one line "function arg arg ..." and echoed to stderr; stub_calls() hands the
  * journal out as text and stub_reset() clears it. Also the blank BMP a device writes for a picture, and
  * the preset table the PTZ stand-ins keep. */

@@ -11,8 +11,9 @@ namespace DorriRo.Video.SDK.Tests
 
         private static long StartPlay(StreamPlayEngineDirectConnect engine, int channel)
         {
-            int res = -1;
+            int res = 123;
             Assert.Equal(1, engine.StartPlay(new IntPtr(4000 + channel), channel, "127.0.0.1", 37777, "admin", "pwd", 1, "NVS", ref res));
+            Assert.Equal(0, res);
             return engine.GetIdentity(channel);
         }
 
@@ -30,8 +31,9 @@ namespace DorriRo.Video.SDK.Tests
             Assert.Equal($"startPlayer2 {player} 4041", calls[3]);
             Assert.Equal(3, calls.Count(c => c.StartsWith($"addData {player} ")));
 
-            int res = 0;
+            int res = 789;
             Assert.Equal(-1, engine.StartPlay(new IntPtr(4099), 99, "", 37777, "admin", "pwd", 1, "NVS", ref res));
+            Assert.Equal(-1, res);
             Assert.Equal(0, engine.GetIdentity(99));
             engine.StopPlay(41);
         }

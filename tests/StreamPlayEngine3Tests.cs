@@ -50,12 +50,14 @@ namespace DorriRo.Video.SDK.Tests
         {
             StreamPlayEngine3.SetServerType(1);
             int before = StreamPlayEngine3.nIdentify;
+            string log = Path.Combine(AppContext.BaseDirectory, "Log", DateTime.Now.ToString("yyyy-MM-dd") + ".log");
+            long length = File.Exists(log) ? new FileInfo(log).Length : 0;
             Journal.Reset(Lib);
             int identify = Connect();
             Assert.True(identify > 0 && identify != before);
             Assert.StartsWith("nvs_selectLib 1\nnvs_stdVideoinit\nnvs_connectDVR 127.0.0.1 5060 34020000002000000001 0 SIP\n", Journal.Calls(Lib));
-            string log = Path.Combine(AppContext.BaseDirectory, "Log", DateTime.Now.ToString("yyyy-MM-dd") + ".log");
-            Assert.Contains("登录代理服务成功！", File.ReadAllText(log));
+            byte[] appended = File.ReadAllBytes(log)[(int)length..];
+            Assert.Contains("登录代理服务成功！", System.Text.Encoding.UTF8.GetString(appended));
             var msg = Single<X_MSGINFO>(EventType.REGISTER);
             Assert.Equal(("34020000002000000001", "127.0.0.1", 5060, 200), (msg.sDeviceID, msg.sIPAdderss, msg.nPort, msg.nStatusCode));
 
@@ -71,6 +73,7 @@ namespace DorriRo.Video.SDK.Tests
         [Fact]
         public void PlayAndStop_RaiseInviteAndBye()
         {
+            Connect();
             var engine = new StreamPlayEngine3();
             Assert.Equal(0, engine.Play("34020000001310000001", new IntPtr(3001), "127.0.0.1", 5060, "u", "p", "SIP"));
             Assert.Equal("34020000001310000001", Single<X_MSGINFO>(EventType.INVITE).sDeviceID);

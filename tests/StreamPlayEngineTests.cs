@@ -50,7 +50,7 @@ namespace DorriRo.Video.SDK.Tests
         public void Play_ReachesNoticeAndEveryStreamCallBack()
         {
             var engine = Connect();
-            int notice = -99, played = -99, heads = 0, bodies = 0, draws = 0, decodes = 0;
+            int notice = -99, played = -99, heads = 0, bodies = 0, draws = 0, decodes = 0, standard = 0;
             StreamPlayEngine.AsyncNoticeCallBack = (cam, res) => notice = res;
             StreamPlayEngine.startPlay = (cam, res) => played = cam;
             StreamPlayEngine.glbRealStreamCallBack = (buf, size, cam, type) =>
@@ -59,6 +59,7 @@ namespace DorriRo.Video.SDK.Tests
             };
             StreamPlayEngine.glbLPDrawCBFun = (port, hdc, cam) => draws++;
             StreamPlayEngine.RealDecodeCallBack = (port, buf, size, info, cam) => decodes += cam;
+            StreamPlayEngine.glbLPDecCBFun = (port, buf, size, info, cam) => standard += cam;
             StreamPlayEngine.bUseDecode = true;
             try
             {
@@ -68,10 +69,11 @@ namespace DorriRo.Video.SDK.Tests
             {
                 StreamPlayEngine.bUseDecode = false;
                 StreamPlayEngine.AsyncNoticeCallBack = null;
+                StreamPlayEngine.glbLPDecCBFun = null;
             }
             Assert.Equal(0, notice);
             Assert.Equal(101, played);
-            Assert.Equal((1, 1, 1, 101), (heads, bodies, draws, decodes));
+            Assert.Equal((1, 1, 1, 101, 101), (heads, bodies, draws, decodes, standard));
             Assert.Equal("nvs_playVideo2 101 1001 1 0\n", Journal.Calls(Lib));
         }
 
