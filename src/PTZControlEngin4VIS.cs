@@ -100,11 +100,12 @@ namespace DorriRo.Video.SDK
             try
             {
                 // Any exception here is swallowed, including a failure to load the DLL, and
-                // bGlbConnected keeps its previous value.
+                // bGlbConnected is then false.
                 bGlbConnected = connectServer(ip, port);
             }
             catch (Exception)
             {
+                bGlbConnected = false;
             }
         }
         public static void IncZOOM(int nCameraID, VisPTZUserInfo visPtzUserInfo)

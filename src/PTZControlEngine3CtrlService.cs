@@ -45,13 +45,13 @@ namespace DorriRo.Video.SDK
         const int CAMERA_ANGEL_TURN_VERTICAL = 0x12;
         const int CAMERA_ANGEL_TURN_ZOOM = 0x13;
         /// <summary>
-        /// The diagonal codes share the values 0x10 to 0x13 with the angle commands above, so the
-        /// same number goes out for both.
+        /// The diagonal codes are not in order: up-left is 0x14, down-left 0x15, up-right 0x16 and
+        /// down-right 0x17.
         /// </summary>
-        const int CAMERA_UP_LEFT = 0x10;
-        const int CAMERA_UP_RIGHT = 0x11;
-        const int CAMERA_DOWN_LEFT = 0x12;
-        const int CAMERA_DOWN_RIGHT = 0x13;
+        const int CAMERA_UP_LEFT = 0x14;
+        const int CAMERA_UP_RIGHT = 0x16;
+        const int CAMERA_DOWN_LEFT = 0x15;
+        const int CAMERA_DOWN_RIGHT = 0x17;
         const int CAMERA_PAN_3DZoomFirst = 0x18;
         const int CAMERA_PAN_3DZoomSecond = 0x19;
         /// <summary>

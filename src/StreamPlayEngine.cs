@@ -194,7 +194,7 @@ namespace DorriRo.Video.SDK
         [DllImport(cnsDllName, EntryPoint = "nvs_reSetDDrawDevice", CallingConvention = CallingConvention.Cdecl)]
         private static extern void nvs_reSetDDrawDevice(int nCameraID);
 		[DllImport(cnsDllName, EntryPoint = "nvs_getCompress", CallingConvention = CallingConvention.Cdecl)]
-		private static extern bool nvs_getCompress(int nCameraID, ref StringBuilder lpOutBuffer);
+		private static extern bool nvs_getCompress(int nCameraID, StringBuilder lpOutBuffer);
         [DllImport(cnsDllName, EntryPoint = "nvs_setVideoEffect", CallingConvention = CallingConvention.Cdecl)]
         public static extern bool nvs_setVideoEffect(int nCameraID, int dwBrightValue, int dwContrastValue, int dwSaturationValue, int dwHueValue);
         [DllImport(cnsDllName, EntryPoint = "nvs_getVideoEffect", CallingConvention = CallingConvention.Cdecl)]
@@ -767,10 +767,10 @@ namespace DorriRo.Video.SDK
 		{
 			string sRtn = string.Empty;
 
-			StringBuilder buffer = new StringBuilder();
-			// The buffer is passed by ref with its default capacity; a false return turns into an
+			StringBuilder buffer = new StringBuilder(256);
+			// The library fills the caller's 256-character buffer; a false return turns into an
 			// exception that names the camera.
-			if (!nvs_getCompress(nCameraID, ref buffer))
+			if (!nvs_getCompress(nCameraID, buffer))
 			{
 				throw new Exception(string.Format("获取镜头{0}参数失败", nCameraID));
 			}

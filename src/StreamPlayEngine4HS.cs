@@ -88,7 +88,7 @@ namespace DorriRo.Video.SDK
         static extern int nvs_setPlayWindow(int identify, IntPtr[] palyWindow, int nMaxCount);
 
         [DllImport(cnsDllName, CallingConvention = CallingConvention.Cdecl)]
-        static extern int nvs_getCameraInfo(int identify, ref int nCount);
+        static extern IntPtr nvs_getCameraInfo(int identify, ref int nCount);
         #endregion
 
 
@@ -218,7 +218,7 @@ namespace DorriRo.Video.SDK
         }
 
         /// <summary>
-        /// Returns an empty list for an unknown IP. For a known IP, a non-positive address from the
+        /// Returns an empty list for an unknown IP. For a known IP, a zero address from the
         /// native call makes ParseData throw.
         /// </summary>
         public static ArrayList GetChannelList(string sIP)
@@ -244,11 +244,10 @@ namespace DorriRo.Video.SDK
         /// <param name="bts"></param>
         /// <param name="dataType"></param>
         /// <returns></returns>
-        public static ArrayList ParseData(int nCount, int bts, Type dataType)
+        public static ArrayList ParseData(int nCount, IntPtr bts, Type dataType)
         {
-            // bts carries a native address as an int. Zero or a negative value is treated as
-            // having no data.
-            if ((0 >= bts))
+            // bts carries a native address. Zero is treated as having no data.
+            if ((IntPtr.Zero == bts))
             {
                 throw new Exception("StreamPlayEngine4HS类的ParseData方法的参数bts为空");
             }
@@ -268,7 +267,7 @@ namespace DorriRo.Video.SDK
                     {
                         // Records are read back to back. With a 64-byte struct, item i starts at
                         // bts + 64*i, so item 2 starts at bts+128.
-                        items.Add(Marshal.PtrToStructure(new IntPtr(bts + iOffSet), dataType));
+                        items.Add(Marshal.PtrToStructure(IntPtr.Add(bts, iOffSet), dataType));
                         iOffSet += nSize;
                     }
                 }

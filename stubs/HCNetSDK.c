@@ -18,22 +18,22 @@ typedef struct {
     uint32_t dwSize; void *lpRequestUrl; uint32_t dwRequestUrlLen; void *lpInBuffer; uint32_t dwInBufferSize;
     uint32_t dwRecvTimeOut; uint8_t byForceEncrpt, byNumOfMultiPart, byRes[30];
 } NET_DVR_XML_CONFIG_INPUT;
-typedef struct { uint32_t dwSize; void *lpOutBuffer; uint32_t dwOutBufferSize, dwReturnedXMLSize; void *lpStatusBuffer; } NET_DVR_XML_CONFIG_OUTPUT;
+typedef struct { uint32_t dwSize; void *lpOutBuffer; uint32_t dwOutBufferSize, dwReturnedXMLSize; void *lpStatusBuffer; uint32_t dwStatusSize; } NET_DVR_XML_CONFIG_OUTPUT;
 typedef struct { void *lpCondBuffer; uint32_t dwCondSize; void *lpStatusBuffer; uint32_t dwStatusSize; } NET_DVR_STD_CONTROL;
 typedef struct { uint32_t dwSize, dwChannel; } NET_DVR_COMPASS_COND;
 typedef struct { uint32_t dwSize; uint8_t byEnable, byRes[3]; uint32_t dwDuration; uint8_t byRes1[124]; } NET_DVR_SMARTTRACKCFG;
 typedef struct { int32_t id, x, y; } marker_t;
 
 static uint32_t last_error;
-static int64_t users[MAX_USERS], next_user = 1;
+static int32_t users[MAX_USERS], next_user = 1;
 static marker_t markers[MAX_MARKERS];
 static int32_t next_marker = 1;
-static int display_road_info;
+static char road_info[4096] = "<RoadInfo><displayRoadInfo>false</displayRoadInfo></RoadInfo>";
 static NET_DVR_SMARTTRACKCFG smart_track = { sizeof(NET_DVR_SMARTTRACKCFG) };
 
 static int fail(uint32_t error) { last_error = error; return 0; }
 
-static int known(int64_t user)
+static int known(int32_t user)
 {
     for (int i = 0; i < MAX_USERS; i++)
         if (user >= 1 && users[i] == user) return 1;
@@ -44,7 +44,7 @@ int32_t NET_DVR_Init(void) { J("NET_DVR_Init"); return 1; }
 int32_t NET_DVR_Cleanup(void) { J("NET_DVR_Cleanup"); return 1; }
 uint32_t NET_DVR_GetLastError(void) { J("NET_DVR_GetLastError %u", last_error); return last_error; }
 
-int64_t NET_DVR_Login_V30(const char *ip, uint16_t port, const char *user, const char *pwd, NET_DVR_DEVICEINFO_V30 *info)
+int32_t NET_DVR_Login_V30(const char *ip, uint16_t port, const char *user, const char *pwd, NET_DVR_DEVICEINFO_V30 *info)
 {
     J("NET_DVR_Login_V30 %s %d %s", ip ? ip : "", port, user ? user : "");
     if (empty(ip) || empty(user)) return fail(NET_DVR_PARAMETER_ERROR) - 1;
@@ -57,9 +57,9 @@ int64_t NET_DVR_Login_V30(const char *ip, uint16_t port, const char *user, const
     return fail(NET_DVR_PARAMETER_ERROR) - 1;
 }
 
-int32_t NET_DVR_Logout_V30(int64_t user)
+int32_t NET_DVR_Logout_V30(int32_t user)
 {
-    J("NET_DVR_Logout_V30 %ld", (long)user);
+    J("NET_DVR_Logout_V30 %d", user);
     for (int i = 0; i < MAX_USERS; i++)
         if (user >= 1 && users[i] == user) { users[i] = 0; return 1; }
     return fail(NET_DVR_USERNOTEXIST);
@@ -127,25 +127,24 @@ static int serve(const char *method, const char *url, const char *body, char *ou
         return 1;
     }
     if (strcmp(url, ROAD_INFO) == 0 && strcmp(method, "PUT") == 0) {
-        const char *v = strstr(body, "<displayRoadInfo>");
-        if (!v) return fail(NET_DVR_PARAMETER_ERROR);
-        display_road_info = strncmp(v + 17, "true", 4) == 0;
+        if (!strstr(body, "<displayRoadInfo>")) return fail(NET_DVR_PARAMETER_ERROR);
+        snprintf(road_info, sizeof road_info, "%s", body);
         snprintf(out, size, "%s", status_ok);
         return 1;
     }
     if (strcmp(url, ROAD_INFO) == 0 && strcmp(method, "GET") == 0) {
-        snprintf(out, size, "<RoadInfo><displayRoadInfo>%s</displayRoadInfo></RoadInfo>", display_road_info ? "true" : "false");
+        snprintf(out, size, "%s", road_info);
         return 1;
     }
     return fail(NET_DVR_NOSUPPORT);
 }
 
-int32_t NET_DVR_STDXMLConfig(int64_t user, NET_DVR_XML_CONFIG_INPUT *in, NET_DVR_XML_CONFIG_OUTPUT *out)
+int32_t NET_DVR_STDXMLConfig(int32_t user, NET_DVR_XML_CONFIG_INPUT *in, NET_DVR_XML_CONFIG_OUTPUT *out)
 {
     char request[1024] = { 0 }, body[4096] = { 0 }, method[16] = { 0 };
     if (in && in->lpRequestUrl) memcpy(request, in->lpRequestUrl, in->dwRequestUrlLen < sizeof request ? in->dwRequestUrlLen : sizeof request - 1);
     if (in && in->lpInBuffer) memcpy(body, in->lpInBuffer, in->dwInBufferSize < sizeof body ? in->dwInBufferSize : sizeof body - 1);
-    J("NET_DVR_STDXMLConfig %ld %s", (long)user, request);
+    J("NET_DVR_STDXMLConfig %d %s", user, request);
     if (!known(user)) return fail(NET_DVR_USERNOTEXIST);
     if (!out || !out->lpOutBuffer || out->dwOutBufferSize == 0) return fail(NET_DVR_PARAMETER_ERROR);
     const char *space = strchr(request, ' ');
@@ -158,9 +157,9 @@ int32_t NET_DVR_STDXMLConfig(int64_t user, NET_DVR_XML_CONFIG_INPUT *in, NET_DVR
     return 1;
 }
 
-int32_t NET_DVR_SetDVRConfig(int64_t user, uint32_t command, int64_t channel, void *in, uint32_t size)
+int32_t NET_DVR_SetDVRConfig(int32_t user, uint32_t command, int32_t channel, void *in, uint32_t size)
 {
-    J("NET_DVR_SetDVRConfig %ld %u %ld %u", (long)user, command, (long)channel, size);
+    J("NET_DVR_SetDVRConfig %d %u %d %u", user, command, channel, size);
     if (!known(user)) return fail(NET_DVR_USERNOTEXIST);
     if (command != NET_DVR_SET_SMARTTRACKCFG) return fail(NET_DVR_NOSUPPORT);
     NET_DVR_SMARTTRACKCFG *cfg = in;
@@ -170,9 +169,9 @@ int32_t NET_DVR_SetDVRConfig(int64_t user, uint32_t command, int64_t channel, vo
     return 1;
 }
 
-int32_t NET_DVR_GetDVRConfig(int64_t user, uint32_t command, int64_t channel, void *out, uint32_t size, uint32_t *returned)
+int32_t NET_DVR_GetDVRConfig(int32_t user, uint32_t command, int32_t channel, void *out, uint32_t size, uint32_t *returned)
 {
-    J("NET_DVR_GetDVRConfig %ld %u %ld %u", (long)user, command, (long)channel, size);
+    J("NET_DVR_GetDVRConfig %d %u %d %u", user, command, channel, size);
     if (!known(user)) return fail(NET_DVR_USERNOTEXIST);
     if (command != NET_DVR_GET_SMARTTRACKCFG) return fail(NET_DVR_NOSUPPORT);
     NET_DVR_SMARTTRACKCFG *cfg = out;
@@ -182,9 +181,9 @@ int32_t NET_DVR_GetDVRConfig(int64_t user, uint32_t command, int64_t channel, vo
     return 1;
 }
 
-int32_t NET_DVR_STDControl(int64_t user, uint32_t command, NET_DVR_STD_CONTROL *control)
+int32_t NET_DVR_STDControl(int32_t user, uint32_t command, NET_DVR_STD_CONTROL *control)
 {
-    J("NET_DVR_STDControl %ld %u", (long)user, command);
+    J("NET_DVR_STDControl %d %u", user, command);
     if (!known(user)) return fail(NET_DVR_USERNOTEXIST);
     if (command != NET_DVR_COMPASS_NORTH_CTRL) return fail(NET_DVR_NOSUPPORT);
     NET_DVR_COMPASS_COND *cond = control ? control->lpCondBuffer : NULL;

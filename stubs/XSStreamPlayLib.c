@@ -2,7 +2,6 @@
  * streaming-media server, of HS DVRs, and of PTZ through the player.
  * Callers: StreamPlayEngine, StreamPlayEngine4HS, PTZControlEngine, PTZControlEngine4HS. */
 #include "journal.h"
-#include <sys/mman.h>
 
 typedef void (*play_result_cb)(int32_t camera, int32_t result);
 typedef void (*index_notice_cb)(int32_t user, int32_t change, int32_t limit);
@@ -179,11 +178,11 @@ int32_t nvs_stopRecord(int32_t camera)
 }
 
 /* The SDK hands over its buffer by reference (a pointer to the buffer's pointer). */
-int32_t nvs_getCompress(int32_t camera, char **buffer)
+int32_t nvs_getCompress(int32_t camera, char *buffer)
 {
     J("nvs_getCompress %d", camera);
-    if (!find_camera(camera) || !buffer || !*buffer) return 0;
-    snprintf(*buffer, 16, "H264 704x576");
+    if (!find_camera(camera) || !buffer) return 0;
+    snprintf(buffer, 64, "%s 704x576 25fps 2048kbps", (const char *)head + 5);
     return 1;
 }
 
@@ -236,7 +235,7 @@ void nvs_logoutDVR(int32_t id)
     J("nvs_logoutDVR %d", id);
     dvr_t *d = find_dvr(id);
     if (!d) return;
-    if (d->channels) munmap(d->channels, sizeof(hs_channel_t) * DVR_CHANNELS);
+    free(d->channels);
     memset(d, 0, sizeof *d);
 }
 
@@ -278,24 +277,21 @@ int32_t nvs_stopPlayVideoByDVR(int32_t id, void *wnd)
     return 1;
 }
 
-/* Returns, as a 32-bit int, the address of the DVR's channel records, in memory mapped below 2 GB. */
-int32_t nvs_getCameraInfo(int32_t id, int32_t *count)
+/* Returns the address of the DVR's channel records. */
+void *nvs_getCameraInfo(int32_t id, int32_t *count)
 {
     J("nvs_getCameraInfo %d", id);
     dvr_t *d = find_dvr(id);
-    if (!d) return 0;
+    if (!d) return NULL;
     if (!d->channels) {
-        void *p = mmap(NULL, sizeof(hs_channel_t) * DVR_CHANNELS, PROT_READ | PROT_WRITE,
-                       MAP_PRIVATE | MAP_ANONYMOUS | MAP_32BIT, -1, 0);
-        if (p == MAP_FAILED) return 0;
-        d->channels = p;
+        if (!(d->channels = calloc(DVR_CHANNELS, sizeof(hs_channel_t)))) return NULL;
         for (int i = 0; i < DVR_CHANNELS; i++) {
             d->channels[i].channel_id = i + 1;
             snprintf(d->channels[i].name, sizeof d->channels[i].name, "DVR%d Camera %d", id, i + 1);
         }
     }
     *count = DVR_CHANNELS;
-    return (int32_t)(intptr_t)d->channels;
+    return d->channels;
 }
 
 /* ---- PTZ ---- */

@@ -77,6 +77,9 @@ namespace DorriRo.Video.SDK.Tests
             Assert.True(proxy.GetPTZDirectionOSD());
             Assert.True(proxy.SetPTZDirectOSD(false));
             Assert.False(proxy.GetPTZDirectionOSD());
+            Assert.Contains("OK", proxy.STDXMLConfig("PUT /ISAPI/System/Video/inputs/channels/1/roadInfo/1/overlays",
+                "<RoadInfo><displayRoadInfo>false</displayRoadInfo><RoadInfoOverlay><enabled>true</enabled></RoadInfoOverlay></RoadInfo>"));
+            Assert.False(proxy.GetPTZDirectionOSD());
         }
 
         [Fact]

@@ -45,8 +45,8 @@ namespace DorriRo.Video.SDK.Tests
                 (PTZControlEngine3CtrlService.IncFocus, PTZControlEngine3CtrlService.IncFocusStop, 5), (PTZControlEngine3CtrlService.DecFocus, PTZControlEngine3CtrlService.DecFocusStop, 6),
                 (PTZControlEngine3CtrlService.TurnLeft, PTZControlEngine3CtrlService.StopTurnLeft, 3), (PTZControlEngine3CtrlService.TurnRight, PTZControlEngine3CtrlService.StopTurnRight, 4),
                 (PTZControlEngine3CtrlService.TurnUp, PTZControlEngine3CtrlService.StopTurnUp, 1), (PTZControlEngine3CtrlService.TurnDown, PTZControlEngine3CtrlService.StopTurnDown, 2),
-                (PTZControlEngine3CtrlService.TurnLeftUp, PTZControlEngine3CtrlService.StopTurnLeftUp, 0x10), (PTZControlEngine3CtrlService.TurnRightUp, PTZControlEngine3CtrlService.StopTurnRightUp, 0x11),
-                (PTZControlEngine3CtrlService.TurnLeftDown, PTZControlEngine3CtrlService.StopTurnLeftDown, 0x12), (PTZControlEngine3CtrlService.TurnRightDown, PTZControlEngine3CtrlService.StopTurnRightDown, 0x13),
+                (PTZControlEngine3CtrlService.TurnLeftUp, PTZControlEngine3CtrlService.StopTurnLeftUp, 0x14), (PTZControlEngine3CtrlService.TurnRightUp, PTZControlEngine3CtrlService.StopTurnRightUp, 0x16),
+                (PTZControlEngine3CtrlService.TurnLeftDown, PTZControlEngine3CtrlService.StopTurnLeftDown, 0x15), (PTZControlEngine3CtrlService.TurnRightDown, PTZControlEngine3CtrlService.StopTurnRightDown, 0x17),
                 (PTZControlEngine3CtrlService.StartAutoTurn, PTZControlEngine3CtrlService.StopAutoTurn, 15), (PTZControlEngine3CtrlService.StartRainWash, PTZControlEngine3CtrlService.StopRainWash, 12),
                 (PTZControlEngine3CtrlService.StartLight, PTZControlEngine3CtrlService.StopLight, 11), (PTZControlEngine3CtrlService.StartWed, PTZControlEngine3CtrlService.StopWed, 13),
             };

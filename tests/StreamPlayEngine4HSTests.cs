@@ -50,8 +50,8 @@ namespace DorriRo.Video.SDK.Tests
             Assert.Equal(new[] { 1, 2, 3, 4 }, channels.Select(c => c.cameraId));
             Assert.Equal($"DVR{id} Camera 3", channels[2].cameraName);
             Assert.Empty(StreamPlayEngine4HS.GetChannelList("127.0.0.9"));
-            Assert.Throws<Exception>(() => StreamPlayEngine4HS.ParseData(1, 0, typeof(HSChannelInfo)));
-            Assert.Empty(StreamPlayEngine4HS.ParseData(0, 1, typeof(HSChannelInfo)));
+            Assert.Throws<Exception>(() => StreamPlayEngine4HS.ParseData(1, IntPtr.Zero, typeof(HSChannelInfo)));
+            Assert.Empty(StreamPlayEngine4HS.ParseData(0, new IntPtr(1), typeof(HSChannelInfo)));
         }
 
         [Fact]

@@ -150,7 +150,7 @@ namespace DorriRo.Video.SDK.Tests
             Assert.Throws<Exception>(() => StreamPlayEngine.getCompress(106));
             Assert.False(StreamPlayEngine.OpenSound(106));
             engine.Play(106, new IntPtr(1008));
-            Assert.Equal("H264 704x576", StreamPlayEngine.getCompress(106));
+            Assert.Equal("H264 704x576 25fps 2048kbps", StreamPlayEngine.getCompress(106));
             Assert.True(StreamPlayEngine.OpenSound(106));
             Assert.True(StreamPlayEngine.CloseSound(106));
             Assert.Contains("nvs_controlCameraSound 106 1\nnvs_controlCameraSound 106 0\n", Journal.Calls(Lib));

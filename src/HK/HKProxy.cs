@@ -53,9 +53,9 @@ namespace DorriRo.Video.SDK.HK
         {
             if (isInit)
             {
-                // A positive LoginId means a session is already open, so the call returns true
+                // A LoginId of 0 or more means a session is already open, so the call returns true
                 // without checking the given address or credentials.
-                if (LoginId <= 0)
+                if (LoginId < 0)
                 {
                     NET_DVR_DEVICEINFO_V30 deviceInfo = new NET_DVR_DEVICEINFO_V30();
                     // The SDK returns a negative handle on failure, which is kept in LoginId so
@@ -89,7 +89,7 @@ namespace DorriRo.Video.SDK.HK
             // false.
             if (LoginId >= 0)
             {
-                HKSDK.NET_DVR_Logout_V30(LoginId);
+                HKSDK.NET_DVR_Logout_V30((int)LoginId);
                 LoginId = -1;
                 return true;
             }
@@ -198,7 +198,7 @@ namespace DorriRo.Video.SDK.HK
 
                     // Channel 1 is fixed; the finally block frees the buffer after the call
                     // returns.
-                    return HKSDK.NET_DVR_SetDVRConfig(LoginId, HKConst.NET_DVR_SET_SMARTTRACKCFG, 1, lpInBuffer, struTrackCfg.dwSize);
+                    return HKSDK.NET_DVR_SetDVRConfig((int)LoginId, HKConst.NET_DVR_SET_SMARTTRACKCFG, 1, lpInBuffer, struTrackCfg.dwSize);
                 }
                 catch (Exception)
                 {
@@ -234,7 +234,7 @@ namespace DorriRo.Video.SDK.HK
                     Marshal.StructureToPtr(struTrackCfg, lpOutBuffer, true);
 
                     // dwSize is set before marshalling so the SDK knows the buffer it may fill.
-                    bool result = HKSDK.NET_DVR_GetDVRConfig(LoginId, HKConst.NET_DVR_GET_SMARTTRACKCFG, 1, lpOutBuffer, struTrackCfg.dwSize, ref lpBytesReturned);
+                    bool result = HKSDK.NET_DVR_GetDVRConfig((int)LoginId, HKConst.NET_DVR_GET_SMARTTRACKCFG, 1, lpOutBuffer, struTrackCfg.dwSize, ref lpBytesReturned);
                     if (result)
                     {
                         struTrackCfg = (NET_DVR_SMARTTRACKCFG)Marshal.PtrToStructure(lpOutBuffer, typeof(NET_DVR_SMARTTRACKCFG));
@@ -287,9 +287,8 @@ namespace DorriRo.Video.SDK.HK
             string result = STDXMLConfig(url, "");
             if (result.Length > 0)
             {
-                // Matches "true" anywhere in the reply after the first character, not only inside
-                // displayRoadInfo.
-                if (result.IndexOf("true") > 0)
+                // Only the displayRoadInfo element decides; other elements may be true as well.
+                if (Regex.IsMatch(result, "<displayRoadInfo>\\s*true\\s*</displayRoadInfo>", RegexOptions.IgnoreCase))
                 {
                     return true;
                 }
@@ -325,7 +324,7 @@ namespace DorriRo.Video.SDK.HK
                     control.lpStatusBuffer = lpStatusBuffer;
                     control.dwStatusSize = HKConst.STATUS_LEN_XML;
 
-                    bool result = HKSDK.NET_DVR_STDControl(LoginId, HKConst.NET_DVR_COMPASS_NORTH_CTRL, ref control);
+                    bool result = HKSDK.NET_DVR_STDControl((int)LoginId, HKConst.NET_DVR_COMPASS_NORTH_CTRL, ref control);
                     if (result == false)
                     {
                         uint ErrorCode = HKSDK.NET_DVR_GetLastError();
@@ -419,16 +418,13 @@ namespace DorriRo.Video.SDK.HK
                     struOutput.lpOutBuffer = lpOutBuffer;
                     struOutput.dwOutBufferSize = HKConst.MAX_LEN_XML;
                     struOutput.lpStatusBuffer = lpStatusBuffer;
-                    // The status buffer size is written to dwReturnedXMLSize, and there is no
-                    // status size field set here.
-                    struOutput.dwReturnedXMLSize = HKConst.ISAPI_STATUS_LEN;
+                    struOutput.dwStatusSize = HKConst.ISAPI_STATUS_LEN;
                     struOutput.dwSize = (uint)Marshal.SizeOf(typeof(NET_DVR_XML_CONFIG_OUTPUT)) ;
 
-                    if (HKSDK.NET_DVR_STDXMLConfig( LoginId , ref struInput , ref struOutput ))
+                    if (HKSDK.NET_DVR_STDXMLConfig( (int)LoginId , ref struInput , ref struOutput ))
                     {
                         string strResult = Marshal.PtrToStringAnsi(struOutput.lpOutBuffer);
-                        // The ASCII round trip turns every non-ASCII char into '?'.
-                        string strValid = Encoding.ASCII.GetString(Encoding.ASCII.GetBytes(strResult));
+                        string strValid = strResult;
                         if (String.IsNullOrEmpty(strValid))
                         {
                             // A successful call with no body returns "true" so callers that test

@@ -38,7 +38,7 @@ namespace DorriRo.Video.SDK.HK
         /// <param name="lpDeviceInfo"></param>
         /// <returns></returns>
         [DllImport(DLLName, CallingConvention = CallingConvention.StdCall)]
-        public static extern long NET_DVR_Login_V30(string sDVRIP, UInt16 wDVRPort, string sUserName, string sPassword, out NET_DVR_DEVICEINFO_V30 lpDeviceInfo);
+        public static extern int NET_DVR_Login_V30(string sDVRIP, UInt16 wDVRPort, string sUserName, string sPassword, out NET_DVR_DEVICEINFO_V30 lpDeviceInfo);
 
         /// <summary>
         /// 退出海康SDK库
@@ -46,7 +46,7 @@ namespace DorriRo.Video.SDK.HK
         /// <param name="lUserID"></param>
         /// <returns></returns>
         [DllImport(DLLName, CallingConvention = CallingConvention.StdCall)]
-        public static extern bool NET_DVR_Logout_V30(long lUserID);
+        public static extern bool NET_DVR_Logout_V30(int lUserID);
 
         /// <summary>
         ///  标准协议数据传输的XML配置
@@ -56,7 +56,7 @@ namespace DorriRo.Video.SDK.HK
         /// <param name="lpOutputParam"></param>
         /// <returns></returns>
         [DllImport(DLLName, CallingConvention = CallingConvention.StdCall)]
-        public static extern bool NET_DVR_STDXMLConfig(long lUserID, ref NET_DVR_XML_CONFIG_INPUT lpInputParam , ref NET_DVR_XML_CONFIG_OUTPUT lpOutputParam);
+        public static extern bool NET_DVR_STDXMLConfig(int lUserID, ref NET_DVR_XML_CONFIG_INPUT lpInputParam , ref NET_DVR_XML_CONFIG_OUTPUT lpOutputParam);
 
         /// <summary>
         /// 众多操作的共用错误返回函数
@@ -73,7 +73,7 @@ namespace DorriRo.Video.SDK.HK
         /// <param name="lpControlParam"></param>
         /// <returns></returns>
         [DllImport(DLLName, CallingConvention = CallingConvention.StdCall)]
-        public static extern bool NET_DVR_STDControl(long lUserID, uint dwCommand, ref NET_DVR_STD_CONTROL lpControlParam);
+        public static extern bool NET_DVR_STDControl(int lUserID, uint dwCommand, ref NET_DVR_STD_CONTROL lpControlParam);
 
         /// <summary>
         /// 设置设备参数
@@ -85,7 +85,7 @@ namespace DorriRo.Video.SDK.HK
         /// <param name="dwInBufferSize"></param>
         /// <returns></returns>
         [DllImport(DLLName, CallingConvention = CallingConvention.StdCall)]
-        public static extern bool NET_DVR_SetDVRConfig(long lUserID, uint dwCommand, long lChannel, IntPtr lpInBuffer, uint dwInBufferSize);
+        public static extern bool NET_DVR_SetDVRConfig(int lUserID, uint dwCommand, int lChannel, IntPtr lpInBuffer, uint dwInBufferSize);
 
         /// <summary>
         /// 获取设备参数
@@ -98,7 +98,7 @@ namespace DorriRo.Video.SDK.HK
         /// <param name="lpBytesReturned"></param>
         /// <returns></returns>
         [DllImport(DLLName, CallingConvention = CallingConvention.StdCall)]
-        public static extern bool NET_DVR_GetDVRConfig(long lUserID, uint dwCommand, long lChannel, IntPtr lpOutBuffer, uint dwOutBufferSize, ref uint lpBytesReturned);
+        public static extern bool NET_DVR_GetDVRConfig(int lUserID, uint dwCommand, int lChannel, IntPtr lpOutBuffer, uint dwOutBufferSize, ref uint lpBytesReturned);
     }
     #endregion
 }

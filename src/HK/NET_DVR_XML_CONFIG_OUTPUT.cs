@@ -9,5 +9,6 @@ namespace DorriRo.Video.SDK.HK
         public UInt32 dwOutBufferSize;
         public UInt32 dwReturnedXMLSize;
         public IntPtr lpStatusBuffer;
+        public UInt32 dwStatusSize;
     }
 }
