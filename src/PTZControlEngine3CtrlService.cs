@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Diagnostics;
-using System.Threading;
 using System.Runtime.InteropServices;
 using DorriRo.Service.Model;
 

@@ -1,8 +1,6 @@
 using System;
-using System.Security.Cryptography;
 using System.Text;
 using System.Runtime.InteropServices;
-using System.Collections.Concurrent;
 using DorriRo.Model.SDK;
 namespace DorriRo.Video.SDK
 {

@@ -1,7 +1,3 @@
-using System.Security.Cryptography;
-using DorriRo.Model.SDK;
-using System.Collections.Concurrent;
-
 namespace DorriRo.Video.SDK
 {
     /// <summary>

@@ -4,10 +4,6 @@ using System.Text;
 using System.Threading;
 using System;
 using System.Collections.Generic;
-using System.Text;
-using DorriRo.Model;
-using System.Diagnostics;
-using System.Threading;
 using DorriRo.Log;
 namespace DorriRo.Video.SDK
 {
