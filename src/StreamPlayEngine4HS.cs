@@ -118,7 +118,7 @@ namespace DorriRo.Video.SDK
                     PTZControlEngine4HS.nLonginID = glbLoginID;
                     var r = new HsServerLoginResult { nLoginID = glbLoginID };
                     glbDictHsIP2ID.Add(sIP, r);
-                    Debug.Print($"nvs_connectDVR = {glbLoginID}");
+                    Debug.Print($"nvs_loginDVR = {glbLoginID}");
                 }
 
             }
@@ -141,8 +141,7 @@ namespace DorriRo.Video.SDK
             // log in again.
             foreach (var item in glbDictHsIP2ID.Values)
             {
-                var nLonginID = item.nLoginID;
-                nvs_logoutDVR(nLonginID);
+                nvs_logoutDVR(item.nLoginID);
             }
             glbDictHsIP2ID.Clear();
         }
@@ -190,7 +189,7 @@ namespace DorriRo.Video.SDK
                     throw new Exception("请先调用SetPlayWnd函数");
                 }
                 var iRet = nvs_playVideoByDVR(nLoginID, nChannelID, hWnd);
-                Debug.Print($"nvs_setPlayWindow = {iRet}");
+                Debug.Print($"nvs_playVideoByDVR = {iRet}");
                 return iRet;
             }
             return false;
@@ -211,7 +210,7 @@ namespace DorriRo.Video.SDK
                 HsServerLoginResult r = glbDictHsIP2ID[sIP];
                 var nLoginID = r.nLoginID;
                 var iRet = nvs_stopPlayVideoByDVR(nLoginID, hWnd);
-                Debug.Print($"nvs_setPlayWindow = {iRet}");
+                Debug.Print($"nvs_stopPlayVideoByDVR = {iRet}");
                 return iRet;
             }
             return false;
@@ -230,9 +229,9 @@ namespace DorriRo.Video.SDK
                 var nLoginID = r.nLoginID;
                 // The return value is used as the address of a block of HSChannelInfo records, and
                 // count is written through the ref parameter.
-                var iRet = nvs_getCameraInfo(nLoginID, ref count);
-                Debug.Print($"nvs_setPlayWindow = {count}");
-                return ParseData(count, iRet, typeof(HSChannelInfo));
+                var pCameraInfo = nvs_getCameraInfo(nLoginID, ref count);
+                Debug.Print($"nvs_getCameraInfo = {count}");
+                return ParseData(count, pCameraInfo, typeof(HSChannelInfo));
             }
             return new ArrayList();
 
@@ -247,7 +246,7 @@ namespace DorriRo.Video.SDK
         public static ArrayList ParseData(int nCount, IntPtr bts, Type dataType)
         {
             // bts carries a native address. Zero is treated as having no data.
-            if ((IntPtr.Zero == bts))
+            if (IntPtr.Zero == bts)
             {
                 throw new Exception("StreamPlayEngine4HS类的ParseData方法的参数bts为空");
             }
@@ -260,24 +259,13 @@ namespace DorriRo.Video.SDK
             if (0 < nCount)
             {
                 int nSize = Marshal.SizeOf(dataType);
-                try
+                var iOffSet = 0;
+                for (int i = 0; i < nCount; i++)
                 {
-                    var iOffSet = 0;
-                    for (int i = 0; i < nCount; i++)
-                    {
-                        // Records are read back to back. With a 64-byte struct, item i starts at
-                        // bts + 64*i, so item 2 starts at bts+128.
-                        items.Add(Marshal.PtrToStructure(IntPtr.Add(bts, iOffSet), dataType));
-                        iOffSet += nSize;
-                    }
-                }
-                catch (Exception ex)
-                {
-                    throw ex;
-                }
-                finally
-                {
-
+                    // Records are read back to back. With a 64-byte struct, item i starts at
+                    // bts + 64*i, so item 2 starts at bts+128.
+                    items.Add(Marshal.PtrToStructure(IntPtr.Add(bts, iOffSet), dataType));
+                    iOffSet += nSize;
                 }
             }
             return items;
