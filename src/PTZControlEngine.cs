@@ -178,11 +178,11 @@ namespace DorriRo.Video.SDK
             b[0] = (byte)(x * 255 / playerWidth);
             b[1] = (byte)(y * 255 / playerHeight);
             // The upper two bytes are always zero, because only a single point is sent.
-            b[2] = (byte)(0);
-            b[3] = (byte)(0);
+            b[2] = 0;
+            b[3] = 0;
             int n = BitConverter.ToInt32(b, 0);
             nvs_controlCameraSpeed(nCameraID, CAMERA_GUNBALL_LINKAGE, false, n);
-            System.Diagnostics.Debug.WriteLine(string.Format("枪球联动坐标{0},{1},{2},{3},{4}",x,y, playerWidth, playerHeight, n));
+            Debug.WriteLine(string.Format("枪球联动坐标{0},{1},{2},{3},{4}",x,y, playerWidth, playerHeight, n));
         }
 
         /// <summary>
@@ -355,10 +355,7 @@ namespace DorriRo.Video.SDK
         {
             // Preset operations go through nvs_TransPTZ rather than the speed command. The return
             // value is the library's success flag.
-            int iPTZ_PRESET_GOTO = PTZ_PRESET_GOTO;
-            bool bRet = nvs_TransPTZ(nChannelID, iPTZ_PRESET_GOTO, nPresetIndex);
-
-            return bRet;
+            return nvs_TransPTZ(nChannelID, PTZ_PRESET_GOTO, nPresetIndex);
         }
 
         /// <summary>
@@ -369,9 +366,7 @@ namespace DorriRo.Video.SDK
         /// <returns></returns>
         public static bool SetPreset(int nChannelID, int nPresetIndex)
         {
-            int iPTZ_PRESET_SET = PTZ_PRESET_SET;
-            bool bRet = nvs_TransPTZ(nChannelID, iPTZ_PRESET_SET, nPresetIndex);
-            return bRet;
+            return nvs_TransPTZ(nChannelID, PTZ_PRESET_SET, nPresetIndex);
         }
 
         /// <summary>
@@ -382,9 +377,7 @@ namespace DorriRo.Video.SDK
         /// <returns></returns>
         public static bool DeletePreset(int nChannelID, int nPresetIndex)
         {
-            int iPTZ_PRESET_DELETE = PTZ_PRESET_DELETE;
-            bool bRet = nvs_TransPTZ(nChannelID, iPTZ_PRESET_DELETE, nPresetIndex);
-            return bRet;
+            return nvs_TransPTZ(nChannelID, PTZ_PRESET_DELETE, nPresetIndex);
         }
 
         /// <summary>
@@ -434,10 +427,7 @@ namespace DorriRo.Video.SDK
         /// </summary>
         public static bool SerialSend(int nChannelID, byte[] bytes)
         {
-            int ncmdLength1 = bytes.Length;
-            int ncmdLength2 = 0;
-            bool bResutl = nvs_serialSend(nChannelID, bytes, ncmdLength1, null, ncmdLength2);
-            return bResutl;
+            return nvs_serialSend(nChannelID, bytes, bytes.Length, null, 0);
         }
 
         /// <summary>
@@ -465,8 +455,8 @@ namespace DorriRo.Video.SDK
 
             // Code 24 must come before code 25. The first carries the surrounding area and the
             // second the selected rectangle.
-            nvs_controlCameraSpeed(nCameraID, 24, false, n);
-            nvs_controlCameraSpeed(nCameraID, 25, false, m);
+            nvs_controlCameraSpeed(nCameraID, SDKEngineConst.CAMERA_PAN_3DZoomFirst, false, n);
+            nvs_controlCameraSpeed(nCameraID, SDKEngineConst.CAMERA_PAN_3DZoomSecond, false, m);
 
             Debug.Print(string.Format("{0},{1},{2},{3}",pt1.X,pt1.Y,pt2.X,pt2.Y));
         }

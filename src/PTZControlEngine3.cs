@@ -91,16 +91,16 @@ namespace DorriRo.Video.SDK
             XLock.szDeviceID = sChannelNo;
             XLock.nTime = nTime;
             XLock.nPriority = nPriority;
-            IntPtr intPtr = IntPtr.Zero;
+            IntPtr lpInBuffer = IntPtr.Zero;
             try
             {
                 // The buffer size comes from the marshalled size of the structure, and the same
                 // value is passed to the native call so both sides agree on the layout.
-                intPtr = Marshal.AllocHGlobal(Marshal.SizeOf(XLock));
-                Marshal.StructureToPtr(XLock, intPtr, true);
+                lpInBuffer = Marshal.AllocHGlobal(Marshal.SizeOf(XLock));
+                Marshal.StructureToPtr(XLock, lpInBuffer, true);
                 // Channel 0 is always used here, and the config command number alone selects the
                 // operation.
-                bool nRet = nvs_setDVRConfig(sChannelNo, nIdentity, 30, 0, intPtr, Marshal.SizeOf(XLock));
+                bool nRet = nvs_setDVRConfig(sChannelNo, nIdentity, (int)DEVCMD.X_CMD_LOCKPTZ, 0, lpInBuffer, Marshal.SizeOf(XLock));
                 Debug.WriteLine("Lock=" + nRet.ToString());
             }
             catch (Exception ex)
@@ -111,10 +111,10 @@ namespace DorriRo.Video.SDK
             finally
             {
                 // The buffer is freed only if the allocation succeeded. A failed AllocHGlobal
-                // leaves intPtr at zero, so nothing is freed twice.
-                if (intPtr != IntPtr.Zero)
+                // leaves lpInBuffer at zero, so nothing is freed twice.
+                if (lpInBuffer != IntPtr.Zero)
                 {
-                    Marshal.FreeHGlobal(intPtr);
+                    Marshal.FreeHGlobal(lpInBuffer);
                 }
             }
         }
@@ -128,12 +128,12 @@ namespace DorriRo.Video.SDK
             XLock.szDeviceID = sChannelNo;
             XLock.nTime = nTime;
             XLock.nPriority = nPriority;
-            IntPtr intPtr = IntPtr.Zero;
+            IntPtr lpInBuffer = IntPtr.Zero;
             try
             {
-                intPtr = Marshal.AllocHGlobal(Marshal.SizeOf(XLock));
-                Marshal.StructureToPtr(XLock, intPtr, true);
-                bool nRet = nvs_setDVRConfig(sChannelNo, nIdentity, 31, 0, intPtr, Marshal.SizeOf(XLock));
+                lpInBuffer = Marshal.AllocHGlobal(Marshal.SizeOf(XLock));
+                Marshal.StructureToPtr(XLock, lpInBuffer, true);
+                bool nRet = nvs_setDVRConfig(sChannelNo, nIdentity, (int)DEVCMD.X_CMD_UNLOCKPTZ, 0, lpInBuffer, Marshal.SizeOf(XLock));
                 Debug.WriteLine("Unlock=" + nRet.ToString());
             }
             catch (Exception ex)
@@ -143,9 +143,9 @@ namespace DorriRo.Video.SDK
             }
             finally
             {
-                if (intPtr != IntPtr.Zero)
+                if (lpInBuffer != IntPtr.Zero)
                 {
-                    Marshal.FreeHGlobal(intPtr);
+                    Marshal.FreeHGlobal(lpInBuffer);
                 }
             }
         }
@@ -161,12 +161,12 @@ namespace DorriRo.Video.SDK
             autoPtzInfo.nIdleTime = nIdleTime;
             // The command text tells the device that nValue holds a preset index.
             autoPtzInfo.szPtzCmd = "Preset";
-            IntPtr intPtr = IntPtr.Zero;
+            IntPtr lpInBuffer = IntPtr.Zero;
             try
             {
-                intPtr = Marshal.AllocHGlobal(Marshal.SizeOf(autoPtzInfo));
-                Marshal.StructureToPtr(autoPtzInfo, intPtr, true);
-                bool nRet = nvs_setDVRConfig(sChannelNo, nIdentity, 33, 0, intPtr, Marshal.SizeOf(autoPtzInfo));
+                lpInBuffer = Marshal.AllocHGlobal(Marshal.SizeOf(autoPtzInfo));
+                Marshal.StructureToPtr(autoPtzInfo, lpInBuffer, true);
+                bool nRet = nvs_setDVRConfig(sChannelNo, nIdentity, (int)DEVCMD.X_CMD_AUTOPTZCMD, 0, lpInBuffer, Marshal.SizeOf(autoPtzInfo));
                 Debug.WriteLine("SetAutoPtz=" + nRet.ToString());
             }
             catch (Exception ex)
@@ -176,9 +176,9 @@ namespace DorriRo.Video.SDK
             }
             finally
             {
-                if (intPtr != IntPtr.Zero)
+                if (lpInBuffer != IntPtr.Zero)
                 {
-                    Marshal.FreeHGlobal(intPtr);
+                    Marshal.FreeHGlobal(lpInBuffer);
                 }
             }
         }
@@ -186,12 +186,12 @@ namespace DorriRo.Video.SDK
         // QueryPreset
         public static void QueryPreset(string sChannelNo, int nIdentity)
         {
-            IntPtr intPtr = IntPtr.Zero;
+            IntPtr lpInBuffer = IntPtr.Zero;
             try
             {
                 // The query commands (42 to 45) send no payload, so the pointer stays zero and the
                 // size is 0. The finally block never frees anything for these calls.
-                bool nRet = nvs_setDVRConfig(sChannelNo, nIdentity, 42, 0, intPtr, 0);
+                bool nRet = nvs_setDVRConfig(sChannelNo, nIdentity, (int)DEVCMD.X_CMD_PRESETQUERY, 0, lpInBuffer, 0);
                 Debug.WriteLine("QueryPreset=" + nRet.ToString());
             }
             catch (Exception ex)
@@ -201,9 +201,9 @@ namespace DorriRo.Video.SDK
             }
             finally
             {
-                if (intPtr != IntPtr.Zero)
+                if (lpInBuffer != IntPtr.Zero)
                 {
-                    Marshal.FreeHGlobal(intPtr);
+                    Marshal.FreeHGlobal(lpInBuffer);
                 }
             }
         }
@@ -211,10 +211,10 @@ namespace DorriRo.Video.SDK
         // IsLockQuery
         public static void IsLockQuery(string sChannelNo, int nIdentity)
         {
-            IntPtr intPtr = IntPtr.Zero;
+            IntPtr lpInBuffer = IntPtr.Zero;
             try
             {
-                bool nRet = nvs_setDVRConfig(sChannelNo, nIdentity, 44, 0, intPtr, 0);
+                bool nRet = nvs_setDVRConfig(sChannelNo, nIdentity, (int)DEVCMD.X_CMD_ISLOCKQUERY, 0, lpInBuffer, 0);
                 Debug.WriteLine("IsLockQuery=" + nRet.ToString());
             }
             catch (Exception ex)
@@ -224,9 +224,9 @@ namespace DorriRo.Video.SDK
             }
             finally
             {
-                if (intPtr != IntPtr.Zero)
+                if (lpInBuffer != IntPtr.Zero)
                 {
-                    Marshal.FreeHGlobal(intPtr);
+                    Marshal.FreeHGlobal(lpInBuffer);
                 }
             }
         }
@@ -234,10 +234,10 @@ namespace DorriRo.Video.SDK
         // IsCruiseQuery
         public static void IsCruiseQuery(string sChannelNo, int nIdentity)
         {
-            IntPtr intPtr = IntPtr.Zero;
+            IntPtr lpInBuffer = IntPtr.Zero;
             try
             {
-                bool nRet = nvs_setDVRConfig(sChannelNo, nIdentity, 45, 0, intPtr, 0);
+                bool nRet = nvs_setDVRConfig(sChannelNo, nIdentity, (int)DEVCMD.X_CMD_ISCRUISEQUERY, 0, lpInBuffer, 0);
                 Debug.WriteLine("IsCruiseQuery=" + nRet.ToString());
             }
             catch (Exception ex)
@@ -247,9 +247,9 @@ namespace DorriRo.Video.SDK
             }
             finally
             {
-                if (intPtr != IntPtr.Zero)
+                if (lpInBuffer != IntPtr.Zero)
                 {
-                    Marshal.FreeHGlobal(intPtr);
+                    Marshal.FreeHGlobal(lpInBuffer);
                 }
             }
         }
@@ -258,7 +258,7 @@ namespace DorriRo.Video.SDK
         {
             // A null PLAN_ID gives a zero pointer. The Length read below then throws, and the
             // method logs the error and returns false.
-            IntPtr intPtr = Marshal.StringToHGlobalAnsi(PLAN_ID);
+            IntPtr lpInBuffer = Marshal.StringToHGlobalAnsi(PLAN_ID);
             try
             {
                 // The camera code "123" is registered for this identity before the query, and the
@@ -266,7 +266,7 @@ namespace DorriRo.Video.SDK
                 SDKEngine.setCurrentCameraCode((uint)nIdentity, "123");
                 // The length passed is the character count of PLAN_ID, and it does not include the
                 // terminating zero byte.
-                bool nRet = nvs_setDVRConfig("123", nIdentity, 46, 0, intPtr, PLAN_ID.Length);
+                bool nRet = nvs_setDVRConfig("123", nIdentity, (int)DEVCMD.X_CMD_MATRIX_PATROL_QUERY, 0, lpInBuffer, PLAN_ID.Length);
                 Debug.WriteLine("IsMatrixPatrolQuery=" + nRet.ToString());
                 return nRet;
             }
@@ -277,9 +277,9 @@ namespace DorriRo.Video.SDK
             }
             finally
             {
-                if (intPtr != IntPtr.Zero)
+                if (lpInBuffer != IntPtr.Zero)
                 {
-                    Marshal.FreeHGlobal(intPtr);
+                    Marshal.FreeHGlobal(lpInBuffer);
                 }
             }
             // This is reached only after an exception, so a failed call and an error both look
@@ -290,10 +290,10 @@ namespace DorriRo.Video.SDK
         // 查询巡航组
         public static void QueryCruise(string sChannelNo, int nIdentity)
         {
-            IntPtr intPtr = IntPtr.Zero;
+            IntPtr lpInBuffer = IntPtr.Zero;
             try
             {
-                bool nRet = nvs_setDVRConfig(sChannelNo, nIdentity, 43, 0, intPtr, 0);
+                bool nRet = nvs_setDVRConfig(sChannelNo, nIdentity, (int)DEVCMD.X_CMD_CRUISEQUERY, 0, lpInBuffer, 0);
                 Debug.WriteLine("QueryCruise=" + nRet.ToString());
             }
             catch (Exception ex)
@@ -303,9 +303,9 @@ namespace DorriRo.Video.SDK
             }
             finally
             {
-                if (intPtr != IntPtr.Zero)
+                if (lpInBuffer != IntPtr.Zero)
                 {
-                    Marshal.FreeHGlobal(intPtr);
+                    Marshal.FreeHGlobal(lpInBuffer);
                 }
             }
         }
@@ -521,66 +521,58 @@ namespace DorriRo.Video.SDK
         {
             // Go to and delete need only the index, so they use the call without a name. Set uses
             // the call with a name so the preset can be labelled.
-            int nCmd = PTZ_PRESET_GOTO;
-            bool on_off = nvs_presetPTZWithChannel(sChannelNo, nIdentity, nCmd, nPresetIndex, 0);
-            Debug.WriteLine("Go2Preset=" + on_off);
+            bool nRet = nvs_presetPTZWithChannel(sChannelNo, nIdentity, PTZ_PRESET_GOTO, nPresetIndex, 0);
+            Debug.WriteLine("Go2Preset=" + nRet.ToString());
         }
 
         public static void SetPreset(string sChannelNo, int nIdentity, int nPresetIndex, string pPosName)
         {
-            int nCmd = PTZ_PRESET_SET;
-            bool on_off = nvs_presetPTZWithName(sChannelNo, nIdentity, nCmd, nPresetIndex, 0, pPosName);
-            Debug.WriteLine("SetPreset=" + on_off);
+            bool nRet = nvs_presetPTZWithName(sChannelNo, nIdentity, PTZ_PRESET_SET, nPresetIndex, 0, pPosName);
+            Debug.WriteLine("SetPreset=" + nRet.ToString());
         }
 
         public static void DelPreset(string sChannelNo, int nIdentity, int nPresetIndex)
         {
-            int nCmd = PTZ_PRESET_DELETE;
-            bool on_off = nvs_presetPTZWithChannel(sChannelNo, nIdentity, nCmd, nPresetIndex, 0);
-            Debug.WriteLine("DelPreset=" + on_off);
+            bool nRet = nvs_presetPTZWithChannel(sChannelNo, nIdentity, PTZ_PRESET_DELETE, nPresetIndex, 0);
+            Debug.WriteLine("DelPreset=" + nRet.ToString());
         }
 
         // Cruise
         public static void SetCruisePtz(string sChannelNo, int nIdentity, int nGroup, int nPresetIndex, string sName)
         {
-            int nCmd = PTZ_CRUISE_SET;
             // Here nPresetIndex is the preset added to the group and nGroup goes in the channel
             // slot.
-            bool on_off = nvs_presetPTZWithName(sChannelNo, nIdentity, nCmd, nPresetIndex, nGroup, sName);
-            Debug.WriteLine("SetCruisePtz=" + on_off);
+            bool nRet = nvs_presetPTZWithName(sChannelNo, nIdentity, PTZ_CRUISE_SET, nPresetIndex, nGroup, sName);
+            Debug.WriteLine("SetCruisePtz=" + nRet.ToString());
         }
 
         public static void DeleteCruisePtz(string sChannelNo, int nIdentity, int nGroup, int nPresetIndex)
         {
-            int nCmd = PTZ_CRUISE_DELETE;
-            bool on_off = nvs_presetPTZWithChannel(sChannelNo, nIdentity, nCmd, nPresetIndex, nGroup);
-            Debug.WriteLine("DeleteCruisePtz=" + on_off);
+            bool nRet = nvs_presetPTZWithChannel(sChannelNo, nIdentity, PTZ_CRUISE_DELETE, nPresetIndex, nGroup);
+            Debug.WriteLine("DeleteCruisePtz=" + nRet.ToString());
         }
 
         public static void SetSpeedCruisePtz(string sChannelNo, int nIdentity, int nGroup, int nSpeed)
         {
-            int nCmd = PTZ_CRUISE_SPEED_SET;
             // The speed value is sent in the preset-index slot, because the native call has no
             // separate speed argument for cruise.
-            bool on_off = nvs_presetPTZWithChannel(sChannelNo, nIdentity, nCmd, nSpeed, nGroup);
-            Debug.WriteLine("SetSpeedCruisePtz=" + on_off);
+            bool nRet = nvs_presetPTZWithChannel(sChannelNo, nIdentity, PTZ_CRUISE_SPEED_SET, nSpeed, nGroup);
+            Debug.WriteLine("SetSpeedCruisePtz=" + nRet.ToString());
         }
 
         public static void SetTimeCruisePtz(string sChannelNo, int nIdentity, int nGroup, int nIdleTime)
         {
-            int nCmd = PTZ_CRUISE_TIME_SET;
             // The dwell time is sent in the preset-index slot, just as speed is in
             // SetSpeedCruisePtz.
-            bool on_off = nvs_presetPTZWithChannel(sChannelNo, nIdentity, nCmd, nIdleTime, nGroup);
-            Debug.WriteLine("SetTimeCruisePtz=" + on_off);
+            bool nRet = nvs_presetPTZWithChannel(sChannelNo, nIdentity, PTZ_CRUISE_TIME_SET, nIdleTime, nGroup);
+            Debug.WriteLine("SetTimeCruisePtz=" + nRet.ToString());
         }
 
         public static void GotoCruisePtz(string sChannelNo, int nIdentity, int nGroup)
         {
-            int nCmd = PTZ_CRUISE_GOTO;
             // The index is 0 because only the group number is needed to start a cruise.
-            bool on_off = nvs_presetPTZWithChannel(sChannelNo, nIdentity, nCmd, 0, nGroup);
-            Debug.WriteLine("GotoCruisePtz=" + on_off);
+            bool nRet = nvs_presetPTZWithChannel(sChannelNo, nIdentity, PTZ_CRUISE_GOTO, 0, nGroup);
+            Debug.WriteLine("GotoCruisePtz=" + nRet.ToString());
         }
 
         public static void StopCruisePtz(string sChannelNo, int nIdentity)
@@ -648,14 +640,14 @@ namespace DorriRo.Video.SDK
             {
                 ModeDecoder.szMonitorStatus[i].szMonitroID = listMonitroID[i];
             }
-            IntPtr intPtr = IntPtr.Zero;
+            IntPtr lpInBuffer = IntPtr.Zero;
             try
             {
-                intPtr = Marshal.AllocHGlobal(Marshal.SizeOf(ModeDecoder));
-                Marshal.StructureToPtr(ModeDecoder, intPtr, true);
+                lpInBuffer = Marshal.AllocHGlobal(Marshal.SizeOf(ModeDecoder));
+                Marshal.StructureToPtr(ModeDecoder, lpInBuffer, true);
                 // Config command 41 sends the monitor list to the decoder device named by
                 // sDeviceID. Channel 0 is used, as in the other config calls.
-                bool nRet = nvs_setDVRConfig(sDeviceID, nIdentity, 41, 0, intPtr, Marshal.SizeOf(ModeDecoder));
+                bool nRet = nvs_setDVRConfig(sDeviceID, nIdentity, (int)DEVCMD.X_CMD_DECODER_STATUS, 0, lpInBuffer, Marshal.SizeOf(ModeDecoder));
                 Debug.WriteLine("GetDecodeChannel=" + nRet.ToString());
             }
             catch (Exception ex)
@@ -665,9 +657,9 @@ namespace DorriRo.Video.SDK
             }
             finally
             {
-                if (intPtr != IntPtr.Zero)
+                if (lpInBuffer != IntPtr.Zero)
                 {
-                    Marshal.FreeHGlobal(intPtr);
+                    Marshal.FreeHGlobal(lpInBuffer);
                 }
             }
 

@@ -39,10 +39,10 @@ namespace DorriRo.Video.SDK
         const int CAMERA_HEATER_CTRL = 0x0D;
         const int CAMERA_AUX_CTRL = 0x0E;
         const int CAMERA_AUTO_TURN = 0x0F;
-        const int CAMERA_ANGEL_TURN_ORIGIN = 0x10;
-        const int CAMERA_ANGEL_TURN_lEVEL = 0x11;
-        const int CAMERA_ANGEL_TURN_VERTICAL = 0x12;
-        const int CAMERA_ANGEL_TURN_ZOOM = 0x13;
+        const int CAMERA_ANGLE_TURN_ORIGIN = 0x10;
+        const int CAMERA_ANGLE_TURN_LEVEL = 0x11;
+        const int CAMERA_ANGLE_TURN_VERTICAL = 0x12;
+        const int CAMERA_ANGLE_TURN_ZOOM = 0x13;
         /// <summary>
         /// The diagonal codes are not in order: up-left is 0x14, down-left 0x15, up-right 0x16 and
         /// down-right 0x17.
@@ -251,18 +251,18 @@ namespace DorriRo.Video.SDK
         public static void TurnLevelAngle(int nCameraID, int angel)
         {
             int iCtrlType = 0;
-            bool bResult = ToSendData2(nCameraID, iCtrlType, CAMERA_ANGEL_TURN_lEVEL, angel, true);
+            ToSendData2(nCameraID, iCtrlType, CAMERA_ANGLE_TURN_LEVEL, angel, true);
         }
         public static void TurnVerticalAngle(int nCameraID, int angel)
         {
             int iCtrlType = 0;
-            bool bResult = ToSendData2(nCameraID, iCtrlType, CAMERA_ANGEL_TURN_VERTICAL, angel, true);
+            ToSendData2(nCameraID, iCtrlType, CAMERA_ANGLE_TURN_VERTICAL, angel, true);
 
         }
         public static void TurnOriginAngle(int nCameraID, int angel)
         {
             int iCtrlType = 0;
-            bool bResult = ToSendData2(nCameraID, iCtrlType, CAMERA_ANGEL_TURN_ORIGIN, angel, true);
+            ToSendData2(nCameraID, iCtrlType, CAMERA_ANGLE_TURN_ORIGIN, angel, true);
         }
         /// <summary>
         /// The zoom value travels in the speed slot in the same way.
@@ -270,7 +270,7 @@ namespace DorriRo.Video.SDK
         public static void TurnZoomAngle(int nCameraID, int zoom)
         {
             int iCtrlType = 0;
-            bool bResult = ToSendData2(nCameraID, iCtrlType, CAMERA_ANGEL_TURN_ZOOM, zoom, true);
+            ToSendData2(nCameraID, iCtrlType, CAMERA_ANGLE_TURN_ZOOM, zoom, true);
         }
 
         /// <summary>
@@ -373,7 +373,7 @@ namespace DorriRo.Video.SDK
         public static void TurnLeft(int nCameraID)
         {
             int iCtrlType = 0;
-            bool bResult = ToSendData2(nCameraID, iCtrlType, CAMERA_PAN_LEFT, nGlbSpeed, true);
+            ToSendData2(nCameraID, iCtrlType, CAMERA_PAN_LEFT, nGlbSpeed, true);
         }
         public static void StopTurnLeft(int nCameraID)
         {
@@ -383,7 +383,7 @@ namespace DorriRo.Video.SDK
         public static void TurnRight(int nCameraID)
         {
             int iCtrlType = 0;
-            bool bResult = ToSendData2(nCameraID, iCtrlType, CAMERA_PAN_RIGHT, nGlbSpeed, true);
+            ToSendData2(nCameraID, iCtrlType, CAMERA_PAN_RIGHT, nGlbSpeed, true);
         }
         public static void StopTurnRight(int nCameraID)
         {

@@ -268,8 +268,7 @@ namespace DorriRo.Video.SDK
             if (StreamPlayEngine4HS.glbDictHsIP2ID.ContainsKey(sDvrIP))
             {
                 nLonginID = StreamPlayEngine4HS.glbDictHsIP2ID[sDvrIP].nLoginID;
-                int nCmd = PTZ_PRESET_GOTO;
-                nvs_presetPTZByDVR(nLonginID, nChannelID, nCmd, nPresetIndex);
+                nvs_presetPTZByDVR(nLonginID, nChannelID, PTZ_PRESET_GOTO, nPresetIndex);
             }
         }
         /// <summary>
@@ -280,8 +279,7 @@ namespace DorriRo.Video.SDK
             if (StreamPlayEngine4HS.glbDictHsIP2ID.ContainsKey(sDvrIP))
             {
                 nLonginID = StreamPlayEngine4HS.glbDictHsIP2ID[sDvrIP].nLoginID;
-                int nCmd = PTZ_PRESET_SET;
-                nvs_presetPTZByDVR(nLonginID, nChannelID, nCmd, nPresetIndex);
+                nvs_presetPTZByDVR(nLonginID, nChannelID, PTZ_PRESET_SET, nPresetIndex);
             }
         }
         /// <summary>

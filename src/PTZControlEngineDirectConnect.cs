@@ -231,8 +231,7 @@ namespace DorriRo.Video.SDK
         /// </summary>
         public static void Go2Preset( long nIdentity, int nChannel,int nPresetIndex)
         {
-            int ptz_preset_goto = PTZ_PRESET_GOTO;
-            SDKEngine.presetPTZWithChannel(nIdentity, ptz_preset_goto, nPresetIndex, nChannel);
+            SDKEngine.presetPTZWithChannel(nIdentity, PTZ_PRESET_GOTO, nPresetIndex, nChannel);
         }
 
         /// <summary>
@@ -241,8 +240,7 @@ namespace DorriRo.Video.SDK
         /// </summary>
         public static void SetPreset(long nIdentity, int nChannel, int nPresetIndex)
         {
-            const int ptz_preset_set = PTZ_PRESET_SET;
-            SDKEngine.presetPTZWithChannel(nIdentity, ptz_preset_set, nPresetIndex, nChannel);
+            SDKEngine.presetPTZWithChannel(nIdentity, PTZ_PRESET_SET, nPresetIndex, nChannel);
         }
 
         /// <summary>

@@ -155,8 +155,7 @@ namespace DorriRo.Video.SDK.GXX
 
             try
             {
-                bool flag = GXXSDK.ARNET_LableEx_Add(this.LoginId, ref sei);
-                if (flag == true)
+                if (GXXSDK.ARNET_LableEx_Add(this.LoginId, ref sei))
                     nLableID = sei.nID;
             }
             catch (Exception)
@@ -307,7 +306,7 @@ namespace DorriRo.Video.SDK.GXX
             {
                 // Only command 0x0c is handled; all other commands return false without reaching
                 // the SDK.
-                if (nPtzCmd == 0x0c)
+                if (nPtzCmd == SDKEngineConst.CAMERA_BRUSH_CTRL)
                 {
                     enPtzAction nAction;
                     // State 1 starts the action, any other value stops it.
@@ -478,13 +477,13 @@ namespace DorriRo.Video.SDK.GXX
         {
             // The result is always len bytes, zero-filled past the copied text, in the system ANSI
             // code page.
-            byte[] str1 = new byte[len];
+            byte[] dst = new byte[len];
             byte[] src = System.Text.Encoding.Default.GetBytes(str);
             for (int i = 0; i < src.Length && i < len; i++)
             {
-                str1[i] = src[i];
+                dst[i] = src[i];
             }
-            return str1;
+            return dst;
         }
 
         /// <summary>
