@@ -141,7 +141,7 @@ namespace DorriRo.Video.SDK
         private static extern bool nvs_SetHsCallBack(HsUserCallBack callback);
 
 		[DllImport(cnsDllName, EntryPoint = "nvs_initEnviroment", CallingConvention = CallingConvention.Cdecl)]
-		private static extern bool nvs_initEnviroment(string pAddress, ushort nPort, int nRight, byte connetType);
+		private static extern bool nvs_initEnviroment(string pAddress, ushort nPort, int nRight, byte connectType);
         [DllImport(cnsDllName, EntryPoint = "nvs_cleanEnviroment", CallingConvention = CallingConvention.Cdecl)]
         private static extern void nvs_cleanEnviroment();
         [DllImport(cnsDllName, EntryPoint = "nvs_setPlayWindow", CallingConvention = CallingConvention.Cdecl)]
@@ -352,11 +352,11 @@ namespace DorriRo.Video.SDK
         {
             {
                 nvs_selectLib((byte)glbServerType);
-                System.Byte connetType = 0;
+                System.Byte connectType = 0;
                 // The port is narrowed to ushort with an unchecked cast, so values above 65535
                 // wrap instead of failing; for example, 65536 becomes 0 and 65537 becomes 1.
                 // Callers must pass a port in the range 0 to 65535.
-                if (!nvs_initEnviroment(indexSvrIP, (ushort)nPort, nRight, connetType))
+                if (!nvs_initEnviroment(indexSvrIP, (ushort)nPort, nRight, connectType))
                 {
                     throw new Exception("连接索引服务失败");
                 }
@@ -501,19 +501,19 @@ namespace DorriRo.Video.SDK
             }
         }
 
-        private static void HeadStreamCallBack(IntPtr pBuf, int nSizeint, int nCameraID)
+        private static void HeadStreamCallBack(IntPtr pBuf, int nSize, int nCameraID)
         {
             if (glbRealStreamCallBack != null)
             {
-                glbRealStreamCallBack(pBuf, nSizeint, nCameraID, StreamType.StreamHead);
+                glbRealStreamCallBack(pBuf, nSize, nCameraID, StreamType.StreamHead);
             }
         }
 
-        private static void BodyStreamCallBack(IntPtr pBuf, int nSizeint, int nCameraID)
+        private static void BodyStreamCallBack(IntPtr pBuf, int nSize, int nCameraID)
         {
             if (glbRealStreamCallBack != null)
             {
-                glbRealStreamCallBack(pBuf, nSizeint, nCameraID, StreamType.StreamBody);
+                glbRealStreamCallBack(pBuf, nSize, nCameraID, StreamType.StreamBody);
             }
         }
 
@@ -587,7 +587,7 @@ namespace DorriRo.Video.SDK
                 // decoding, whatever bUseDecode says, and its result replaces the first one.
                 if (result == XY_FAIL_NOTFOUND_DVRINFO)
                 {
-                    bool bresult = nvs_stopPlayVideo(playHandle, -1, nChannelID);
+                    nvs_stopPlayVideo(playHandle, -1, nChannelID);
                     result = nvs_playVideo2(nChannelID, playHandle,false, false);
                 }
                 // The notice carries the final result after any retry. It runs on the thread that
@@ -619,7 +619,7 @@ namespace DorriRo.Video.SDK
                 // The retry keeps bIsExternal but still passes false for decoding.
                 if (result == XY_FAIL_NOTFOUND_DVRINFO)
                 {
-                    bool bresult = nvs_stopPlayVideo(playHandle, -1, nChannelID);
+                    nvs_stopPlayVideo(playHandle, -1, nChannelID);
                     result = nvs_playVideo2(nChannelID, playHandle, false, bIsExternal);
                 }
                 if (AsyncNoticeCallBack != null)
@@ -666,16 +666,14 @@ namespace DorriRo.Video.SDK
         /// <returns>是否成功</returns>
         public bool StopPlay(int nChannelID, IntPtr playHandle)
         {
-            bool result = false;
             // Card index -1 is passed in every stop made by this class, so the stop is addressed
             // by the window and camera only.
-            result = nvs_stopPlayVideo(playHandle, -1, nChannelID);           
-            return result;            
+            return nvs_stopPlayVideo(playHandle, -1, nChannelID);
         }
 
        
 
-		private static void PlayResultCallBackFun(int nCamera, int nResutl)
+		private static void PlayResultCallBackFun(int nCamera, int nResult)
 		{
             // Exceptions thrown by the subscriber are caught and only written to debug output, so
             // they never travel back into the native caller of this callback.
@@ -683,11 +681,11 @@ namespace DorriRo.Video.SDK
             {
                 try
                 {
-                    startPlay(nCamera, nResutl);
+                    startPlay(nCamera, nResult);
                 }
                 catch (Exception ex)
                 {
-                    Debug.WriteLine(string.Format("PlayResultCallBackFun:nCamera={0},nResult={1},ex={2}...", nCamera, nResutl, ex.Message));
+                    Debug.WriteLine(string.Format("PlayResultCallBackFun:nCamera={0},nResult={1},ex={2}...", nCamera, nResult, ex.Message));
                 }
             }
 		}
@@ -704,7 +702,7 @@ namespace DorriRo.Video.SDK
             }
             catch (Exception ex)
             {
-                Debug.Print("FFaceDetect.Uninit ：" + ex.Message);
+                Debug.Print("nvs_cleanEnviroment ：" + ex.Message);
             }
         }
 
@@ -761,8 +759,6 @@ namespace DorriRo.Video.SDK
         }
 		public static string getCompress(int nCameraID)
 		{
-			string sRtn = string.Empty;
-
 			StringBuilder buffer = new StringBuilder(256);
 			// The library fills the caller's 256-character buffer; a false return turns into an
 			// exception that names the camera.
@@ -775,17 +771,13 @@ namespace DorriRo.Video.SDK
 
 		public static bool OpenSound(int nCameraID)
 		{
-			bool bsound = true;
 			// Sound is switched per camera; the native bool result is returned unchanged.
-			bool bRtn = nvs_controlCameraSound(nCameraID, bsound);
-			return bRtn;
+			return nvs_controlCameraSound(nCameraID, true);
 		}
 
 		public static bool CloseSound(int nCameraID)
 		{
-			bool bsound = false;
-			bool bRtn = nvs_controlCameraSound(nCameraID, bsound);
-			return bRtn;
+			return nvs_controlCameraSound(nCameraID, false);
 		}
 
         /// <summary>

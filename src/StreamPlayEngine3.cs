@@ -106,12 +106,12 @@ namespace DorriRo.Video.SDK
       // Connects using the server's default IP and port, with the SIP server ID and password as
       // user name and password, on channel 0 with library type "SIP". A positive return is the
       // identify handle that later calls rely on.
-      int nDebug = nvs_connectDVR(svrInfo.sDefaultIP, svrInfo.nDefaultPort, svrInfo.sipServerID, svrInfo.sipServerPwd, 0, "SIP");
-      if (nDebug > 0)
+      int nConnectIdentify = nvs_connectDVR(svrInfo.sDefaultIP, svrInfo.nDefaultPort, svrInfo.sipServerID, svrInfo.sipServerPwd, 0, "SIP");
+      if (nConnectIdentify > 0)
       {
           // nIdentify keeps its earlier value when the connection fails. It is only overwritten on
           // success.
-          nIdentify = nDebug;
+          nIdentify = nConnectIdentify;
           Logger.Add("登录代理服务成功！");
       }
       else

@@ -112,7 +112,7 @@ namespace DorriRo.Video.SDK
                             case 2:
                                 if (st.nPlayerID > 0)
                                 {
-                                    bool flag1 = SDKEngine.addData(st.nPlayerID, pBuffer, nBufferSize);
+                                    SDKEngine.addData(st.nPlayerID, pBuffer, nBufferSize);
                                 }
                                 break;
                         }

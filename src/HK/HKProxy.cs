@@ -107,7 +107,7 @@ namespace DorriRo.Video.SDK.HK
         public override string AddMarker(double x, double y, string extData, double playerWidth, double playerHeight)
         {
             // Channel 1 is fixed here and in every other ISAPI request of this class.
-            string url = String.Format("POST /ISAPI/System/Video/inputs/channels/1/viewshedOverlay");
+            string url = "POST /ISAPI/System/Video/inputs/channels/1/viewshedOverlay";
             string mPostStr = "<?xml version=\"1.0\" encoding=\"UTF-8\"?><ViewshedOverlay version=\"2.0\" xmlns=\"http://www.hikvision.com/ver20/XMLSchema\"><Coordinates><positionX>{0}</positionX><positionY>{1}</positionY></Coordinates><customInfo>DorriRo</customInfo></ViewshedOverlay>";
 
             // Player pixels are scaled to a 0..255 device grid, e.g. x=400 on an 800 wide player
@@ -264,9 +264,9 @@ namespace DorriRo.Video.SDK.HK
         /// <returns>成功返回true</returns>
         public override bool SetPTZDirectOSD(bool isOn)
         {
-            string url = String.Format("PUT /ISAPI/System/Video/inputs/channels/1/roadInfo/1/overlays");
+            string url = "PUT /ISAPI/System/Video/inputs/channels/1/roadInfo/1/overlays";
             // The XML has no declaration or namespace, unlike the marker request.
-            string mPostStr = String.Format("<RoadInfo><displayRoadInfo>{0}</displayRoadInfo><RoadInfoOverlayList /></RoadInfo>", (isOn) ? ("true") : ("false"));
+            string mPostStr = String.Format("<RoadInfo><displayRoadInfo>{0}</displayRoadInfo><RoadInfoOverlayList /></RoadInfo>", isOn ? "true" : "false");
 
             string result = STDXMLConfig(url, mPostStr);
             if (result.Length > 0)
@@ -283,7 +283,7 @@ namespace DorriRo.Video.SDK.HK
         /// <returns>成功返回true显示,否则false</returns>
         public override bool GetPTZDirectionOSD()
         {
-            string url = String.Format("GET /ISAPI/System/Video/inputs/channels/1/roadInfo/1/overlays");
+            string url = "GET /ISAPI/System/Video/inputs/channels/1/roadInfo/1/overlays";
             string result = STDXMLConfig(url, "");
             if (result.Length > 0)
             {
@@ -368,7 +368,7 @@ namespace DorriRo.Video.SDK.HK
         /// <returns>成功返回true</returns>
         public bool RemoveAllMarker()
         {
-            string url = String.Format("DELETE /ISAPI/System/Video/inputs/channels/1/viewshedOverlay");
+            string url = "DELETE /ISAPI/System/Video/inputs/channels/1/viewshedOverlay";
 
             string result = STDXMLConfig(url, "");
             if (result.Length > 0)
@@ -424,15 +424,14 @@ namespace DorriRo.Video.SDK.HK
                     if (HKSDK.NET_DVR_STDXMLConfig( (int)LoginId , ref struInput , ref struOutput ))
                     {
                         string strResult = Marshal.PtrToStringAnsi(struOutput.lpOutBuffer);
-                        string strValid = strResult;
-                        if (String.IsNullOrEmpty(strValid))
+                        if (String.IsNullOrEmpty(strResult))
                         {
                             // A successful call with no body returns "true" so callers that test
                             // Length treat it as success.
-                            strValid = "true";
+                            strResult = "true";
                         }
 
-                        return strValid;
+                        return strResult;
                     }
                     uint err = HKSDK.NET_DVR_GetLastError();
                 }
